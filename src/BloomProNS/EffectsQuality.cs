@@ -1,0 +1,13 @@
+namespace BloomProNS
+{
+    /// <summary>
+    /// Higher values trade quality for speed.
+    /// </summary>
+    public enum EffectsQuality
+    {
+        High = 0,
+        Normal = 1,
+        Fast = 2,
+        Fastest = 3
+    }
+}

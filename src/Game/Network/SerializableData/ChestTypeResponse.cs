@@ -1,0 +1,11 @@
+using System;
+
+namespace Game.Network.SerializableData {
+	[Serializable]
+	public struct ChestTypeResponse {
+		/// <summary>
+		/// Holds a single chest type, not an array.
+		/// </summary>
+		public ChestTypeLibData chestType;
+	}
+}

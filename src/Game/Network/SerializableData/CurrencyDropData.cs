@@ -1,0 +1,11 @@
+using System;
+
+namespace Game.Network.SerializableData {
+	/// <summary>
+	/// Wraps the currency drops under drop.
+	/// </summary>
+	[Serializable]
+	public struct CurrencyDropData {
+		public CurrencyLibDropData[] drop;
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Game.Network.SerializableData {
+	/// <summary>
+	/// Pairs a name with its loot content.
+	/// </summary>
+	[Serializable]
+	public struct DropData {
+		public string name;
+		public LootChestData[] content;
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Game.Network.SerializableData
+{
+	/// <summary>
+	/// Join option; unlock is sent inside MasterJoinData.force.
+	/// </summary>
+	[Serializable]
+	public struct ForceData
+	{
+		public bool unlock;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Game.Network.SerializableData
+{
+    [Serializable]
+    public struct ParamsResponse
+    {
+        public ParamsLibData[] @params;
+    }
+}

@@ -1,0 +1,12 @@
+using Game.Utils.Delegates.Shared;
+
+namespace Game.UI
+{
+    /// <summary>
+    /// Toggle raising OnToggle with the new state.
+    /// </summary>
+    public interface IToggle
+    {
+        event BoolDelegate OnToggle;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+using Game.UI;
+
+
+
+public class MenuNavigationBar : UINavigationBar
+{
+}

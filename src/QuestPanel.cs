@@ -1,0 +1,162 @@
+using System;
+using System.Collections;
+using System.Text;
+using DG.Tweening;
+using Game.Managers;
+using Game.Network.SerializableData;
+using Game.UI;
+using Game.User;
+using Garmerel.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestPanel : global::Game.UI.Panel
+{
+	public UIQuestItem[] Items
+	{
+		get
+		{
+			return _items;
+		}
+	}
+
+	[SerializeField] private RectTransform _contentRoot;
+	[SerializeField] private Transform _contentPrefab;
+	[SerializeField] private Transform _itemPrefab;
+	[SerializeField] private Transition _uiTransition;
+	[SerializeField] UIPageControl _pageControl;
+
+	private UIQuestItem[] _items;
+	[SerializeField] Text _nextQuestLabel;
+	[SerializeField] Text _nextQuestDoneLabel;
+
+	private DateTime _nextQuestTime;
+	private StringBuilder _sb;
+	private IEnumerator _countdownTimer;
+	private Text _countdownLabel;
+	private string _countdownStartText;
+
+	private readonly WaitForSeconds _waitOneSeconds = new WaitForSeconds(1);
+
+	protected override void OnLoad (params object[] options)
+	{
+		base.OnLoad(options);
+
+		_sb = new StringBuilder();
+		_countdownTimer = ShowCountdownTimer();
+		_nextQuestLabel.gameObject.SetActive(false);
+		_nextQuestDoneLabel.gameObject.SetActive(false);
+
+		EventManager.OnStatsResponse += OnStatsResponse;
+
+		_pageControl.OnPreviousPage += OnPreviousPage;
+		_pageControl.OnNextPage += OnNextPage;
+
+		_uiTransition.Initialize();
+
+		OnShow += InitPushAnimation;
+	}
+
+	public override void Show(bool silent = false)
+	{
+		base.Show(silent);
+
+		for(int i = 0; i < _pageControl.Rects.Length; i++)
+		{
+			_pageControl.Rects[i].gameObject.SetActive(true);
+		}
+	}
+
+	void OnDestroy() {
+		GameThreadManager.Instance.StopCoroutine(_countdownTimer);
+
+		_pageControl.OnPreviousPage -= OnPreviousPage;
+		_pageControl.OnNextPage -= OnNextPage;
+
+		EventManager.OnStatsResponse -= OnStatsResponse;
+	}
+
+	private void InitPushAnimation()
+	{
+		_uiTransition.PreInitPush();
+		PushAnimation = _uiTransition.Push;
+	}
+
+	public override void Hide()
+	{
+		if (_pageControl.Rects != null)
+		{
+			for(int i = 0; i < _pageControl.Rects.Length; i++)
+			{
+				if (_pageControl.CurrentPage-1 != i)
+				{
+        			_pageControl.Rects[i].gameObject.SetActive(false);
+				}
+			}
+		}
+
+
+		PopAnimation = _uiTransition.Pop;
+		base.Hide();
+	}
+
+	private void OnStatsResponse(string data)
+	{
+	}
+
+	private void OnPreviousPage()
+	{
+
+		if (_pageControl.CurrentPage - 1  > 0)
+		{
+			_pageControl.Rects[_pageControl.CurrentPage - 1].DOAnchorPosX(2200, 0.4f);
+			_pageControl.Rects[_pageControl.CurrentPage - 2].DOAnchorPosX(0, 0.4f);
+			_pageControl.SetCurrentPage(_pageControl.CurrentPage - 1);
+
+		}
+	}
+
+	private void OnNextPage()
+	{
+
+		if (_pageControl.NumberOfPages >= _pageControl.CurrentPage + 1)
+		{
+			_pageControl.Rects[_pageControl.CurrentPage - 1].DOAnchorPosX(-2200, 0.4f);
+			_pageControl.Rects[_pageControl.CurrentPage].DOAnchorPosX(0, 0.4f);
+			_pageControl.SetCurrentPage(_pageControl.CurrentPage + 1);
+
+		}
+	}
+
+	private void StartCountdownTimer(double serverTimestamp)
+	{
+		try
+		{
+			DateTime serverTime = Garmerel.Utils.Extensions.JavaTimeStampToDateTime(serverTimestamp);
+
+			_nextQuestTime = new DateTime() + (LocalData.Instance.NextQuestTime - serverTime);
+			GameThreadManager.Instance.StartCoroutine(_countdownTimer);
+		}
+		catch (Exception)
+		{
+			Debug.LogWarning("Please update local quest time");
+		}
+	}
+
+	private IEnumerator ShowCountdownTimer()
+	{
+		while(true)
+		{
+			_sb.Clear();
+			_sb.Append(_countdownStartText);
+			_sb.AppendFormat(" <color=#08d808ff>{0:hh:mm:ss}</color>", _nextQuestTime);
+			_countdownLabel.text =   _sb.ToString();
+
+			if (_nextQuestTime > DateTime.MinValue)
+			{
+				_nextQuestTime = _nextQuestTime.AddSeconds(-1);
+			}
+			yield return _waitOneSeconds;
+		}
+	}
+}
