@@ -1,2 +1,4 @@
-// Stand-in for the game's servers (canvas HTTP endpoint, lobby, game server); see README.
-Console.WriteLine("backend stand-in");
+// Stand-in for the game's servers: the canvas HTTP endpoint and the lobby (Lobby/), the game server (Arena/).
+Backend.Lobby.Start();
+Backend.Arena.Start();
+Thread.Sleep(Timeout.Infinite);
