@@ -120,6 +120,12 @@ namespace Game.Managers
             RemoteDebugHandler.Handle(Debug.isDebugBuild == false);
         }
 
+        private void Start()
+        {
+            InitializeGameHandlers();
+            SetupGameFsm();
+        }
+
         private void Update()
         {
             // Nothing runs until SetupGameFsm has built the state machine. Clearing the flag in
