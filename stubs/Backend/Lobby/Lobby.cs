@@ -50,14 +50,19 @@ public static class Lobby
         var http = new HttpListener();
         http.Prefixes.Add(CanvasUrl);
         http.Start();
-        Background(() => { while (true) Canvas(http.GetContext()); });
+        Background(() => { while (true) { var context = http.GetContext(); Background(() => Canvas(context)); } });
 
         var tcp = new TcpListener(IPAddress.Loopback, Port);
         tcp.Start();
         Background(() => { while (true) { var client = tcp.AcceptTcpClient(); Background(() => Serve(client)); } });
     }
 
-    static void Background(Action run) => new Thread(() => run()) { IsBackground = true }.Start();
+    /// <summary>Runs on a background thread; a dropped connection ends only that thread.</summary>
+    static void Background(Action run) => new Thread(() =>
+    {
+        try { run(); }
+        catch (Exception e) when (e is IOException or ObjectDisposedException or SocketException or HttpListenerException or JsonException) { }
+    }) { IsBackground = true }.Start();
 
     static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
@@ -115,17 +120,13 @@ public static class Lobby
         var stream = client.GetStream();
         var session = new Session(stream);
         var head = new byte[6];
-        try
-        {
+        using (client)
             while (ReadFully(stream, head))
             {
                 var payload = new byte[BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2))];
                 if (!ReadFully(stream, payload)) break;
                 Handle(session, JsonNode.Parse(payload).AsObject());
             }
-        }
-        catch (IOException) { }
-        client.Close();
     }
 
     static bool ReadFully(Stream stream, byte[] buffer)
@@ -147,7 +148,10 @@ public static class Lobby
             var platformId = (string)request["authvars"]?["platformId"] ?? (string)request["platformId"];
             var p = session.Player = string.IsNullOrEmpty(platformId) && session.Player != null ? session.Player : Player(platformId);
             try { reply["response"] = Answer(api, request, p, drops); }
-            catch (Refused refused) { reply["error"] = new JsonObject { ["type"] = "refused", ["message"] = refused.Message, ["stack"] = new JsonArray() }; }
+            catch (Exception e) when (e is Refused or InvalidOperationException or NullReferenceException or FormatException or ArgumentException)
+            {
+                reply["error"] = new JsonObject { ["type"] = e is Refused ? "refused" : "request", ["message"] = e is Refused ? e.Message : "malformed request", ["stack"] = new JsonArray() };
+            }
         }
         foreach (var drop in drops)
             session.Send(Event("drop", uniqueId, drop));
@@ -317,13 +321,14 @@ public static class Lobby
         var amount = (int)price["data"]["amount"];
         var hard = (int)price["_id"] == 2;
         if ((hard ? p.currency.hard : p.currency.credits) < amount) throw new Refused("not enough currency");
-        if (hard) p.currency.hard -= amount; else p.currency.credits -= amount;
-
         var drop = item["drop"][0];
         var got = (int?)drop["data"]["amount"] ?? 0;
+        var chest = (int)drop["id"] == 1 ? Chest(p, (int)drop["data"]["chest"]) : null;
+        if (hard) p.currency.hard -= amount; else p.currency.credits -= amount;
+
         switch ((int)drop["id"])
         {
-            case 1: return new JsonObject { ["drop"] = new JsonArray(Open(p, Chest(p, (int)drop["data"]["chest"]))) };
+            case 1: return new JsonObject { ["drop"] = new JsonArray(Open(p, chest)) };
             case 2: p.currency.credits += got; return new JsonObject { ["drop"] = new JsonArray(new JsonObject { ["name"] = "credits", ["amount"] = got }) };
             default: p.currency.hard += got; return new JsonObject { ["drop"] = new JsonArray(new JsonObject { ["name"] = "hard", ["amount"] = got }) };
         }
