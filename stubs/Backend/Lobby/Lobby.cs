@@ -40,9 +40,10 @@ public static class Lobby
         }
     }
 
-    /// <summary>Loads the library data and starts the canvas endpoint and the lobby listener on background threads.</summary>
+    /// <summary>Loads the library data and starts the canvas endpoint and the lobby listener on background threads (once).</summary>
     public static void Start()
     {
+        if (lib != null) return;
         var data = Path.Combine(AppContext.BaseDirectory, "Data");
         lib = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "lib.json"))).AsObject();
         locales = JsonNode.Parse(File.ReadAllText(Path.Combine(data, "locale.json"))).AsObject();
@@ -61,7 +62,7 @@ public static class Lobby
     static void Background(Action run) => new Thread(() =>
     {
         try { run(); }
-        catch (Exception e) when (e is IOException or ObjectDisposedException or SocketException or HttpListenerException or JsonException) { }
+        catch (Exception e) when (e is IOException or ObjectDisposedException or SocketException or HttpListenerException or JsonException or InvalidOperationException) { }
     }) { IsBackground = true }.Start();
 
     static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
@@ -123,8 +124,9 @@ public static class Lobby
         using (client)
             while (ReadFully(stream, head))
             {
-                var payload = new byte[BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2))];
-                if (!ReadFully(stream, payload)) break;
+                var length = BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2));
+                var payload = new byte[Math.Clamp(length, 0, 1 << 20)];
+                if (length != payload.Length || !ReadFully(stream, payload)) break;
                 Handle(session, JsonNode.Parse(payload).AsObject());
             }
     }
