@@ -103,17 +103,23 @@ public static class Lobby
         return players[p.PlatformId] = p;
     }
 
+    /// <summary>The abilities of rank 1; the tutorial's are had already, the one it upgrades with the fragments for it.</summary>
     static void GiveStartAbilities(Profile p)
     {
         var tutorial = lib["control"]["client"]["tutorial"]["abilities"];
-        var owned = tutorial["hand"].AsArray().Select(n => (string)n).Append((string)tutorial["upgrade"]).ToList();
-        p.abilities.list = Lib("abilities").Select(a => new UserAbility { name = (string)a["name"] }).ToList();
-        foreach (var a in p.abilities.list.Where(a => owned.Contains(a.name)))
+        var had = tutorial["hand"].AsArray().Select(n => (string)n).Append((string)tutorial["upgrade"]).ToList();
+        p.abilities.list = [];
+        UnlockAbilities(p, 1);
+        foreach (var a in p.abilities.list.Where(a => had.Contains(a.name)))
         {
             a.fragments = a.name == (string)tutorial["upgrade"] ? (int)RarityLevels(a.name)[0]["fragments"] : 0;
             a.total = Math.Max(1, a.fragments);
         }
     }
+
+    static void UnlockAbilities(Profile p, int rank) =>
+        p.abilities.list.AddRange(Lib("abilities").Where(a => (int)a["rank"] <= rank && !p.abilities.list.Exists(u => u.name == (string)a["name"]))
+            .Select(a => new UserAbility { name = (string)a["name"] }));
 
     static void Serve(TcpClient client)
     {
@@ -186,6 +192,7 @@ public static class Lobby
             case "authorize":
                 if (p.Authorized) p.tutorial.justReg = false;
                 p.Authorized = true;
+                p.Known = p.abilities.list.Select(a => a.name).ToHashSet();
                 return new JsonObject { ["user"] = Node(p) };
             case "lib": return Library((string)r["authvars"]?["locale"]);
             case "session": return new JsonObject { ["sessionId"] = ++p.sessionId };
@@ -221,7 +228,7 @@ public static class Lobby
             case "settings.setGesture": p.settings.gesture = (int)r["id"]; return new JsonObject();
             case "settings.setAbilities":
                 var hand = r["hand"].AsArray().Select(n => (string)n ?? "").ToArray();
-                if (hand.Any(h => h != "" && Ability(h) == null)) throw new Refused("unknown ability");
+                if (hand.Any(h => h != "" && !p.abilities.list.Exists(a => a.name == h))) throw new Refused("unknown ability");
                 p.settings.hand = [.. hand, .. Enumerable.Repeat("", Math.Max(0, 3 - hand.Length))];
                 return new JsonObject();
             case "ability.add":
@@ -280,7 +287,7 @@ public static class Lobby
 
     static int Heaviest(JsonNode chests) => (int)chests.AsArray().MaxBy(c => (int)c["weight"])["chest"];
 
-    /// <summary>Opens a chest for the player: fragments of one ability per rarity and credits, added to the profile.</summary>
+    /// <summary>Opens a chest for the player: fragments of one ability per rarity (of those the client knows) and credits, added to the profile.</summary>
     static JsonObject Open(Profile p, JsonNode chest)
     {
         var content = new JsonArray();
@@ -289,17 +296,16 @@ public static class Lobby
             var data = drop["data"];
             if ((int)drop["id"] == 6)
             {
-                var items = new JsonArray();
-                foreach (var item in data["items"].AsArray().Where(i => (int)i["count"] > 0))
+                var got = new Dictionary<UserAbility, int>();
+                var known = p.abilities.list.Where(a => p.Known.Contains(a.name)).ToList();
+                foreach (var item in data["items"].AsArray().Where(i => (int)i["count"] > 0 && known.Count > 0))
                 {
-                    var ofRarity = Lib("abilities").Where(a => (int)a["rarity"] == (int)item["rarity"]).ToList();
-                    if (ofRarity.Count == 0) continue;
-                    var a = Own(p, (string)ofRarity[random.Next(ofRarity.Count)]["name"]);
-                    a.fragments += (int)item["count"];
-                    a.total += (int)item["count"];
-                    items.Add(new JsonObject { ["name"] = a.name, ["count"] = (int)item["count"] });
+                    var ofRarity = known.Where(a => (int)Ability(a.name)["rarity"] == (int)item["rarity"]).ToList();
+                    var a = (ofRarity.Count > 0 ? ofRarity : known)[random.Next(ofRarity.Count > 0 ? ofRarity.Count : known.Count)];
+                    got[a] = got.GetValueOrDefault(a) + (int)item["count"];
                 }
-                content.Add(new JsonObject { ["name"] = "fragments", ["items"] = items });
+                foreach (var (a, count) in got) { a.fragments += count; a.total += count; }
+                content.Add(new JsonObject { ["name"] = "fragments", ["items"] = new JsonArray(got.Select(g => (JsonNode)new JsonObject { ["name"] = g.Key.name, ["count"] = g.Value }).ToArray()) });
             }
             else if ((int)drop["id"] == 2)
             {
@@ -403,6 +409,7 @@ public static class Lobby
         var levelBefore = Level(p.xp);
         p.rating += rating;
         p.xp += xp;
+        UnlockAbilities(p, Rank(p));
         if (Level(p.xp) > levelBefore)
         {
             var chestId = (int)Lib("level")[Level(p.xp) - 1]["drop"][0]["id"];

@@ -8,6 +8,8 @@ public class Profile
     [JsonIgnore] public string PlatformId;
     [JsonIgnore] public int Pid;
     [JsonIgnore] public bool Authorized;
+    /// <summary>The abilities the client got in its last authorize: chests drop fragments only of these.</summary>
+    [JsonIgnore] public HashSet<string> Known = [];
     public bool ingame;
     public int sessionId;
     public Currency currency = new() { credits = 500, hard = 50 };
