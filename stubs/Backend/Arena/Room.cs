@@ -21,6 +21,8 @@ class Room
     const float BotJoinSeconds = 5f;
     const float AbilitySeconds = 5f;
     const float ResurrectSeconds = 3f;
+    /// <summary>Stage n+1 (an index into the library's stages[0].list; 0 is the client's welcome) at this many seconds left.</summary>
+    static readonly float[] StageSecondsLeft = { 90f, 60f, 10f };
 
     // Server commands (the first byte), as LevelController.ExecuteCmd reads them.
     const byte Authorize = 0, AcceptJoining = 1, CreateMeal = 3, MealIsEaten = 4, UpdatePlayer = 5, SyncPlatforms = 7,
@@ -165,7 +167,7 @@ class Room
             Send(w);
         }
 
-        if (stage == 0 && now >= LifetimeSeconds / 2 || stage == 1 && now >= LifetimeSeconds - 30)
+        if (stage < StageSecondsLeft.Length && LifetimeSeconds - now <= StageSecondsLeft[stage])
         {
             var w = Command(Stage);
             w.Write((sbyte)++stage);
