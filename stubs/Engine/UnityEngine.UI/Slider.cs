@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_FillRect;
         [SerializeField] private RectTransform m_HandleRect;
-        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] protected float m_Value;
 

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
+        [SerializeField] private bool m_AllowSwitchOff = false;
 
         private readonly List<Toggle> m_Toggles = new List<Toggle>();
 
