@@ -157,12 +157,12 @@ namespace UnityEngine
             Input.touchCount = 1;
             try
             {
-                if (LeanTouch.OnFingerDown != null) LeanTouch.OnFingerDown(finger);
+                Raise(LeanTouch.OnFingerDown, finger);
                 var frames = FrameCount(seconds);
                 var clock = Stopwatch.StartNew();
                 for (var i = 0; i < frames; i++)
                 {
-                    if (LeanTouch.OnFingerSet != null) LeanTouch.OnFingerSet(finger);
+                    Raise(LeanTouch.OnFingerSet, finger);
                     Frame(clock, i);
                     finger.Age += FrameTime;
                     finger.LastScreenPosition = finger.ScreenPosition;
@@ -172,8 +172,8 @@ namespace UnityEngine
             {
                 Input.touchCount = 0;
             }
-            if (LeanTouch.OnFingerUp != null) LeanTouch.OnFingerUp(finger);
-            return string.Empty;
+            Raise(LeanTouch.OnFingerUp, finger);
+            return LeanTouch.Instance != null ? string.Empty : "(no LeanTouch in the scene: only Input.touchCount saw the finger)";
         }
 
         private static string Swipe(float direction)
@@ -181,8 +181,24 @@ namespace UnityEngine
             var start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
             var end = new Vector2(start.x + direction * SwipeLength, start.y);
             var finger = new LeanFinger { Index = 0, Age = 0.1f, StartScreenPosition = start, LastScreenPosition = end, ScreenPosition = end };
-            if (LeanTouch.OnFingerSwipe != null) LeanTouch.OnFingerSwipe(finger);
-            return string.Empty;
+            Raise(LeanTouch.OnFingerSwipe, finger);
+            return LeanTouch.Instance != null ? string.Empty : "(no LeanTouch in the scene: nothing saw the swipe)";
+        }
+
+        // Lean Touch raises its events from its own Update, so only while one is in the scene; a
+        // handler that throws is logged, as the engine does.
+        private static void Raise(Action<LeanFinger> handlers, LeanFinger finger)
+        {
+            if (handlers == null || LeanTouch.Instance == null)
+                return;
+            try
+            {
+                handlers(finger);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         private static void Frames(float seconds)
