@@ -2,7 +2,6 @@ using Game.Managers;
 using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Game.UI;
-using Game.Storages;
 using Game.User;
 using UnityEngine;
 using Utils.Optimizations;

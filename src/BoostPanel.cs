@@ -10,6 +10,7 @@ using Game.Managers;
 using Game.UI;
 using Game.User;
 using Utils.Optimizations;
+using EAbilityHand = EHandType;
 
 /// <summary>
 /// Lists every ability from the remote catalogue and lets the player assign one to the left, right

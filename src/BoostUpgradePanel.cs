@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Game.Managers;
 using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
-using Game.Settings;
 using Game.UI;
 using Garmerel.Utils;
 using Utils.Optimizations;

@@ -7,6 +7,7 @@ using Game.Managers;
 using Game.Network.SerializableData;
 using Game.Vfx;
 using Game.Network;
+using RuntimeData = Game.Network.RuntimeData;
 using Garmerel.Utils;
 
 /// <summary>
@@ -30,7 +31,7 @@ public abstract class Buff : ScriptableObject
     {
         this.Target = target;
 
-        if (abilityState == EAbilityState.Activated)
+        if (abilityState == EAbilityState.Activation)
         {
             lastSequence = PlaySequence(target);
             _buffCoroutine = Singleton<GameThreadManager>.Instance.StartCoroutine(lastSequence);

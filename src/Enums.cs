@@ -258,7 +258,21 @@ public enum EServerCommand
     Ability = 15,
     Die = 16,
     Resurrect = 17,
-    Stage = 18
+    Stage = 18,
+    // The names LevelController.ExecuteCmd reads these commands by (through EServerCmd).
+    Authorize = Init,
+    AcceptJoining = Join,
+    LeaveRoom = Leave,
+    CreateMeal = AddMeal,
+    MealIsEaten = RemoveMeal,
+    UpdatePlayer = State,
+    SyncPlatforms = Sync,
+    TickPlatforms = Tick,
+    LeaveMatch = Drop,
+    CollideCmd = Collide,
+    PingUdp = Pong,
+    BallDie = Die,
+    BallResurrect = Resurrect
 }
 
 public enum ESplashType

@@ -5,12 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using Utils;
-using Utils.Animation.Tween;
-using Utils.Attributes;
-using Utils.Debugging;
 using Utils.Optimizations;
 
 /// <summary>

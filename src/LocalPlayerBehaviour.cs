@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Garmerel.Utils;
-using Garmerel.Influence.Core;
 using Game.Match;
 
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
-using Utils.Delegates;
 using Utils.Optimizations;
 
 using Game.Managers;

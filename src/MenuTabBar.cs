@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Game.Network.RuntimeData;
 using Game.UI;
-using Game.UI.Tabs.Settings;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Garmerel.Utils;
 using Garmerel.Network;
 using UnityEngine;
-using UnityEngine.Profiling;
 using NetConnection = Garmerel.Network.NetConnection;
 
 /// <summary>

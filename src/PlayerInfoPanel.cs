@@ -3,6 +3,7 @@ using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Game.UI;
 using Game.User;
+using Utils.Optimizations;
 using UnityEngine;
 using UnityEngine.UI;
 

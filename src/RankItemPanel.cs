@@ -10,7 +10,6 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Garmerel.Utils;
 using Utils.Delegates.Shared;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Detail view for one ability: a header item plus one pooled row for each of the ability's

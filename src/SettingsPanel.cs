@@ -63,7 +63,7 @@ public class SettingsPanel : Panel
         // without a reload.
         if (LocalData.Instance.MusicEnable)
         {
-            AudioManager.Instance.PlayMusic("game_theme_3", vol: 0.8f);
+            AudioManager.Instance.PlayMusic("game_theme_3", volume: 0.8f);
         }
         else
         {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Game.Match.Weapons;
 using Game.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Game.Managers;
 using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
-using Game.Settings;
 using Game.UI;
 using Game.User;
 using Garmerel.Utils;

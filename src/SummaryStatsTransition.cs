@@ -1,6 +1,5 @@
 using System.Linq;
 using DG.Tweening;
-using Game.LobbyScenarios;
 using Game.UI;
 using UnityEngine;
 

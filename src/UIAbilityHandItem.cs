@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Game.User;
 using Game.Network.SerializableData;
 using Game.Match;
-using Game.Settings;
 using Game.Managers;
 using DG.Tweening;
 

@@ -10,12 +10,9 @@ using Game.Managers;
 using Garmerel.Utils;
 using Game.UI;
 using Utils.Optimizations;
-using Utils.UI.Views;
-using Utils.Delegates;
 using Game.User;
 
 using Garmerel;
-using Game.Utils;
 
 public class UIChestLootItem : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 using Game.Network;
 using Game.Network.SerializableData;
@@ -13,12 +12,9 @@ using Game.Managers;
 using Garmerel.Utils;
 using Game.UI;
 using Utils.Optimizations;
-using Utils.UI.Views;
-using Utils.Delegates;
 using Game.User;
 
 using Garmerel;
-using Game.Utils;
 
 /// <summary>
 /// One daily bonus chest slot in the lobby; clicking it asks the lobby panel to preview the chest

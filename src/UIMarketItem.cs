@@ -2,23 +2,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 using Game.Network;
 using Game.Network.SerializableData;
 using Game.Network.RuntimeData;
 using Game.Managers;
 
-using Utils.Delegates;
 using Garmerel.Utils;
 using Game.UI;
 using Utils.Optimizations;
-using Utils.UI.Views;
 using System;
 using Game.User;
 using UnityEngine.Purchasing;
 
-using Game.Utils;
 
 /// <summary>
 /// One shop entry. The section number picks the behaviour: 1 is a chest bought in game, 3 is a real

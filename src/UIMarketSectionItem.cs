@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 using Game.Network;
 using Game.Network.SerializableData;
@@ -14,8 +13,6 @@ using Game.Managers;
 using Garmerel.Utils;
 using Game.UI;
 using Utils.Optimizations;
-using Utils.UI.Views;
-using Utils.Delegates;
 using Game.User;
 
 /// <summary>

@@ -3,6 +3,7 @@ using DG.Tweening;
 using Garmerel.Utils;
 using Game.Match;
 using Game.Network.RuntimeData;
+using RuntimeData = Game.Network.RuntimeData;
 using UnityEngine;
 
 namespace Game.Actors

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Game.Network;
+using RuntimeData = Game.Network.RuntimeData;
 using DG.Tweening;
 using System;
 using BulletSharp;
@@ -8,7 +9,6 @@ using BulletUnity;
 using Utils.Delegates.Shared;
 using Game.Managers;
 using Game.Match;
-using Game.Measurements;
 using Game.Entity;
 using Game.Components;
 using Game.Network.SerializableData;
@@ -214,7 +214,7 @@ namespace Game.Actors
                 Singleton<EventManager>.Instance.CallOnHandAbilityReady((int)abilityCode);
             }
 
-            if (abilityState == EAbilityState.Activated)
+            if (abilityState == EAbilityState.Activation)
             {
                 if (_lastBuff != null)
                 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Game.Controllers.Input;
 using Game.Managers;
 using Game.Match;
 using Game.Network.RuntimeData;
@@ -9,7 +8,6 @@ using Lean;
 using Garmerel.Network;
 using Garmerel.Utils;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Game.Components
 {

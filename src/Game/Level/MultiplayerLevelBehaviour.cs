@@ -132,8 +132,8 @@ namespace Game.Level
             // Food is parented under the level's container for meals.
             meal.transform.parent = GMatch.Instance.levelController.mealsParent;
 
-            // Only the Meal type gets a radius and the matching scale and position drop.
-            if (data.type == EMealType.Meal)
+            // Only plain food (Energy) gets a radius and the matching scale and position drop.
+            if (data.type == EMeal.Energy)
             {
                 meal.SetRadius(data.radius);
             }

@@ -1,12 +1,7 @@
 using System.Collections.Generic;
 using Game.Network.RuntimeData;
 using Garmerel.Native.Crossplatform;
-using Garmerel.Network.RuntimeData;
 using Garmerel.Utils;
-using Purchasing.Config;
-using Purchasing.Enums;
-using Purchasing.Tng.Carriers;
-using Purchasing.Tng.Carriers.Params;
 using UnityEngine;
 
 namespace Game.Managers

@@ -1,8 +1,6 @@
 using System;
-using Garmerel.Network.Actions;
 using Garmerel.Utils;
 using UnityEngine;
-using Utils;
 using Utils.Delegates.Shared;
 
 namespace Game.Managers

@@ -1,18 +1,13 @@
 using System.Collections;
 using Game.Fsms;
 using Game.Handlers;
-using Garmerel.LitJson;
 using Garmerel.Utils;
-using Garmerel.Utils.Delegates.Shared;
+using Utils.Delegates.Shared;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Garmerel.Utils.Tasks;
 using UnityEngine.UI;
-using Game.Window;
 using Game.Ui;
-using Game.Controller.Audio;
 using Garmerel.Native.Crossplatform;
-using Garmerel.Native;
 using Game.User;
 using GooglePlayGames;
 
@@ -191,7 +186,7 @@ namespace Game.Managers
         /// Asking for the state already active does nothing, and the splash history is then left as
         /// it is. showSplash is not read here.
         /// </summary>
-        public void ChangeState(string state, bool showSplash)
+        public void ChangeState(string state, bool showSplash = false)
         {
             if (_gameFsm.CurrentState.Name == state)
                 return;

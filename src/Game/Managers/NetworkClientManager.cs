@@ -1,14 +1,12 @@
 using System;
 using Game.Network.SerializableData;
-using Garmerel.Utils.Delegates.Shared;
+using Utils.Delegates.Shared;
 using UnityEngine;
 using Game.Network;
 using Garmerel.Server;
 using Game.User;
 using Game.Network.RuntimeData;
 using Garmerel.Utils;
-using Game.Window;
-using Game.Scripts.Controller.Debug;
 using Game.Fsms;
 using GooglePlayGames;
 using Garmerel.Native.Crossplatform;

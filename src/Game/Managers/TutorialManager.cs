@@ -7,7 +7,6 @@ using Game.Match;
 using Game.Network.RuntimeData;
 using DG.Tweening;
 using Game.Network.SerializableData;
-using Game.Notifications;
 using Game.UI;
 using Game.User;
 

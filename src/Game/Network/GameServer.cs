@@ -1,10 +1,10 @@
 using Game.Managers;
+using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Garmerel.Network;
 using System;
 using System.Net.Sockets;
 using UnityEngine;
-using Game.Notifications;
 using UnityEngine.SceneManagement;
 using Game.UI;
 using Game.Match;

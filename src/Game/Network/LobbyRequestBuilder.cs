@@ -393,7 +393,7 @@ namespace Game.Network
 		}
 
         //L10n
-        public LobbyRequest SetLocale()
+        public LobbyRequestBuilder SetLocale()
 		{
 			_locale = Extensions.GetLocale();
 			return this;

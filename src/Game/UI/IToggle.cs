@@ -1,4 +1,4 @@
-using Game.Utils.Delegates.Shared;
+using Utils.Delegates.Shared;
 
 namespace Game.UI
 {

@@ -3,19 +3,10 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
-using Game.Effects;
-using Game.LobbyScenarios;
 using Game.Managers;
-using Game.Match.Data;
 using Game.Network;
-using Game.Network.RuntimeData.LocalData;
-using Game.Network.RuntimeData.RemoteData;
-using Game.ShinyPoints;
 using Garmerel.Utils;
-using Garmerel.Utils.FetchUrl;
-using Utils.Core.Properties;
 
 namespace Game.UI
 {

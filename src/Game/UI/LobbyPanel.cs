@@ -8,9 +8,8 @@ using Game.Managers;
 using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Game.User;
-using Game.Utils;
 using Garmerel.Utils;
-using Garmerel.Utils.Optimizations;
+using Utils.Optimizations;
 using UnityEngine;
 using UnityEngine.UI;
 

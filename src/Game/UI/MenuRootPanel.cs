@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Managers;
 using UnityEngine.UI;
 using Game.User;
-using Utils.Delegates;
 using Garmerel.Utils;
 using UnityEngine.Events;
 using DG.Tweening;

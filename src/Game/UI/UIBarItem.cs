@@ -1,16 +1,10 @@
 using Game.Network;
 using Game.Network.RuntimeData;
-using Game.Network.RuntimeData.LocalData;
-using Game.Network.RuntimeData.RemoteData;
 using UnityEngine;
-using Game.LobbyScenarios;
 using Game.Managers;
 using UnityEngine.UI;
-using Game.Match.Data;
 using UnityEngine.EventSystems;
 using Garmerel.Utils;
-using Garmerel.Utils.FetchUrl;
-using Utils.Core.Properties;
 
 namespace Game.UI
 {

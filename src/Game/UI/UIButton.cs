@@ -2,18 +2,12 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.Network;
 using Game.Network.RuntimeData;
-using Game.Network.RuntimeData.LocalData;
-using Game.Network.RuntimeData.RemoteData;
 using DG.Tweening;
-using Game.LobbyScenarios;
 using UnityEngine;
 using Game.Managers;
 using UnityEngine.UI;
-using Game.Match.Data;
 using UnityEngine.EventSystems;
 using Garmerel.Utils;
-using Garmerel.Utils.FetchUrl;
-using Utils.Core.Properties;
 using Utils.Delegates.Shared;
 
 namespace Game.UI

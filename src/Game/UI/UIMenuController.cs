@@ -3,7 +3,6 @@ using DG.Tweening;
 using Game.Managers;
 using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
-using Game.Settings;
 using Game.User;
 using Lean;
 using Garmerel.Native.Crossplatform;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using Game.Managers;
 using Garmerel.Utils;
 using UnityEngine;
-using Utils.Extensions;
 
 namespace Game.UI
 {
@@ -93,7 +92,7 @@ namespace Game.UI
             }
         }
         
-        public bool Pop(bool cleanChilds = false, bool isExternCall = false)
+        public bool Pop(bool cleanChilds = false, bool isExternCall = false, bool animating = true)
         {
             // These flags are kept on the controller so the delayed callback can continue a
             // pop-all chain.
@@ -107,7 +106,7 @@ namespace Game.UI
                 _currentView.ClearPopAnimActions();
                 _currentView.Hide();
                 var _popAnimation = _currentView.PopAnimation as Sequence;
-                Singleton<GameThreadManager>.Instance.StartCoroutine(OnCurrentViewPopAnimationFinishE(_popAnimation.Duration() * _currentView.BlendThreshold));
+                Singleton<GameThreadManager>.Instance.StartCoroutine(OnCurrentViewPopAnimationFinishE(animating ? _popAnimation.Duration() * _currentView.BlendThreshold : 0f));
                 popped = true;
             }
             else if (cleanChilds

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Utils.Extensions;
 
 namespace Game.UI
 {

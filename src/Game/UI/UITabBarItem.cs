@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Utils.Delegates.Shared;
-using Utils.Extensions;
 
 namespace Game.UI
 {

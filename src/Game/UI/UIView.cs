@@ -2,7 +2,6 @@ using DG.Tweening;
 using Game.Managers;
 using UnityEngine;
 using Utils.Delegates.Shared;
-using Utils.Extensions;
 using Object = System.Object;
 
 namespace Game.UI

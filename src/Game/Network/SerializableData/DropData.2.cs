@@ -7,7 +7,7 @@ namespace Game.Network.SerializableData
 	/// Library drop entry; JSON keys must match these field names exactly for deserialization.
 	/// </summary>
 	[Serializable]
-	public struct DropData
+	public partial struct DropData
 	{
 		public int id;
 		/// <summary>

@@ -4,8 +4,7 @@ namespace Game.Network.SerializableData {
 	/// <summary>
 	/// Pairs a name with its loot content.
 	/// </summary>
-	[Serializable]
-	public struct DropData {
+	public partial struct DropData {
 		public string name;
 		public LootChestData[] content;
 	}

@@ -1,5 +1,4 @@
 using System;
-using Game.Models;
 
 namespace Game.Network.SerializableData
 {
