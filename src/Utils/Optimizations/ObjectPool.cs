@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Utils.Optimizations
 {
@@ -105,7 +108,7 @@ namespace Utils.Optimizations
             Place(obj.transform, parent, position, rotation);
             obj.SetActive(true);
             _spawnedObjects[obj] = prefab;
-            obj.SendMessage("OnPoolSpawn", SendMessageOptions.DontRequireReceiver);
+            Notify(obj, "OnPoolSpawn");
             return obj;
         }
 
@@ -124,10 +127,23 @@ namespace Utils.Optimizations
             }
 
             _spawnedObjects.Remove(obj);
-            obj.SendMessage("OnPoolRecycle", SendMessageOptions.DontRequireReceiver);
+            Notify(obj, "OnPoolRecycle");
             obj.SetActive(false);
             obj.transform.SetParent(Root);
             _pooledObjects[prefab].Add(obj);
+        }
+
+        /// <summary>
+        /// Calls the parameterless method of that name on each script of the object that has one.
+        /// </summary>
+        private static void Notify(GameObject obj, string methodName)
+        {
+            foreach (var behaviour in obj.GetComponents<MonoBehaviour>())
+            {
+                var method = behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                if (method != null)
+                    method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+            }
         }
 
         private static void Place(Transform transform, Transform parent, Vector3 position, Quaternion rotation)
