@@ -100,6 +100,7 @@ namespace UnityEngine
                 if (!mb.m_Destroyed) Messages.Send(mb, "OnApplicationQuit");
         }
 
+        // For tests: a fresh world (no objects, time 0, empty PlayerPrefs, no scenes registered).
         public static void Reset()
         {
             foreach (var r in s_Roots.ToArray()) Object.DestroyImmediate(r.gameObject);
@@ -111,7 +112,7 @@ namespace UnityEngine
             s_PauseSent = false;
             s_Quit = false;
             Time.Reset();
-            PlayerPrefs.s_Data = null;
+            PlayerPrefs.DeleteAll();
             Resources.s_Cache.Clear();
             SceneManagement.SceneManager.Clear();
         }
@@ -133,6 +134,8 @@ namespace UnityEngine
                 return null;
             });
         }
+
+        internal static bool Has(MonoBehaviour target, string name) => Find(target.GetType(), name, 0) != null;
 
         internal static void Send(MonoBehaviour target, string name, params object[] args)
         {

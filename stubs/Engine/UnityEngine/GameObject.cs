@@ -5,6 +5,8 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
@@ -180,6 +182,20 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default;
+        }
+
+        // Calls the method of that name (with no argument) on every MonoBehaviour of this object.
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (var c in m_Components.ToArray())
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && Messages.Has(mb, methodName))
+                {
+                    received = true;
+                    Messages.Send(mb, methodName);
+                }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
