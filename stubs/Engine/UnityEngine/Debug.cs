@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -38,8 +39,16 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        internal static void Report(string condition, string stackTrace, LogType type) =>
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+        [ThreadStatic] static bool s_Reporting;
+
+        // Like the engine: handlers hear the main thread's messages only, and not their own.
+        internal static void Report(string condition, string stackTrace, LogType type)
+        {
+            if (s_Reporting || Thread.CurrentThread.ManagedThreadId != EngineLoop.s_MainThreadId) return;
+            s_Reporting = true;
+            try { logMessageReceived?.Invoke(condition, stackTrace, type); }
+            finally { s_Reporting = false; }
+        }
 
         public static string identifier => "com.garmerel.balls";
         public static string version => "1.0";

@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> s_MainThread = new ConcurrentQueue<Action>();
         static bool s_PauseSent;
         internal static bool s_Quit;
+        internal static int s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
         // Every object of the scene, parents before children.
         internal static List<GameObject> SceneObjects()
@@ -33,6 +34,7 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
+            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
             Time.Advance(deltaTime);
             while (s_MainThread.TryDequeue(out var action))
                 Messages.Guard(action);
@@ -103,7 +105,10 @@ namespace UnityEngine
         // For tests: a fresh world (no objects, time 0, empty PlayerPrefs, no scenes registered).
         public static void Reset()
         {
-            foreach (var r in s_Roots.ToArray()) Object.DestroyImmediate(r.gameObject);
+            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            // OnDestroy handlers may create objects again (a singleton looked up late): a few passes.
+            for (int pass = 0; pass < 5 && s_Roots.Count > 0; pass++)
+                foreach (var r in s_Roots.ToArray()) Object.DestroyImmediate(r.gameObject);
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
