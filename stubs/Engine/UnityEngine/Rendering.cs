@@ -107,8 +107,8 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string name) => Get<Color>(name);
         public void SetColor(string name, Color value) => m_Values[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
         public void SetFloat(string name, float value) => m_Values[name] = value;
+        public float GetFloat(string name) => Get<float>(name);
         public Texture GetTexture(string name) => Get<Texture>(name);
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
         public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_ST.offset"] = value;
