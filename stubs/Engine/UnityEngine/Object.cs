@@ -9,7 +9,7 @@ namespace UnityEngine
         static int s_NextId;
 
         [NonSerialized] internal bool m_Destroyed;
-        [NonSerialized] readonly int m_Id = ++s_NextId;
+        [NonSerialized] int m_Id = System.Threading.Interlocked.Increment(ref s_NextId);
         [NonSerialized] string m_Name = "";
 
         public virtual string name { get => m_Name; set => m_Name = value; }
@@ -32,7 +32,12 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         // Called for art/asset objects that Instantiate copies as a whole.
-        internal virtual Object CloneAsset() => (Object)MemberwiseClone();
+        internal virtual Object CloneAsset()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.m_Id = System.Threading.Interlocked.Increment(ref s_NextId);
+            return copy;
+        }
 
         public static void Destroy(Object obj) => Destroy(obj, 0);
 
