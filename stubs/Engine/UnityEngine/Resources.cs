@@ -63,7 +63,7 @@ namespace UnityEngine
             var e = doc.RootElement;
             Object result;
             if (e.TryGetProperty("components", out _) || e.TryGetProperty("children", out _))
-                result = LoadPrefab(e, Path.GetFileName(path));
+                result = LoadPrefab(e, path);
             else
             {
                 var type = FindType(e.GetProperty("type").GetString());
@@ -89,11 +89,12 @@ namespace UnityEngine
             return s_Types[fullName] = t;
         }
 
-        static GameObject LoadPrefab(JsonElement e, string name)
+        static GameObject LoadPrefab(JsonElement e, string path)
         {
             var pending = new List<(Component, Type, JsonElement)>();
             var root = Build(e, pending);
-            if (!e.TryGetProperty("name", out _)) root.name = name;
+            if (!e.TryGetProperty("name", out _)) root.name = Path.GetFileName(path);
+            s_Cache[path] = root;
             var refs = References(root);
             foreach (var (c, type, fields) in pending)
                 Serial.ReadObject(c, type, fields, refs, 0);
