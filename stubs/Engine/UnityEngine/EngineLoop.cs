@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<Action> s_MainThread = new ConcurrentQueue<Action>();
         static bool s_PauseSent;
         internal static bool s_Quit;
+        internal static int s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
         // Every object of the scene, parents before children.
         internal static List<GameObject> SceneObjects()
@@ -33,6 +34,7 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
+            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
             Time.Advance(deltaTime);
             while (s_MainThread.TryDequeue(out var action))
                 Messages.Guard(action);
@@ -100,9 +102,13 @@ namespace UnityEngine
                 if (!mb.m_Destroyed) Messages.Send(mb, "OnApplicationQuit");
         }
 
+        // For tests: a fresh world (no objects, time 0, empty PlayerPrefs, no scenes registered).
         public static void Reset()
         {
-            foreach (var r in s_Roots.ToArray()) Object.DestroyImmediate(r.gameObject);
+            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            // OnDestroy handlers may create objects again (a singleton looked up late): a few passes.
+            for (int pass = 0; pass < 5 && s_Roots.Count > 0; pass++)
+                foreach (var r in s_Roots.ToArray()) Object.DestroyImmediate(r.gameObject);
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
@@ -111,7 +117,7 @@ namespace UnityEngine
             s_PauseSent = false;
             s_Quit = false;
             Time.Reset();
-            PlayerPrefs.s_Data = null;
+            PlayerPrefs.DeleteAll();
             Resources.s_Cache.Clear();
             SceneManagement.SceneManager.Clear();
         }
@@ -133,6 +139,8 @@ namespace UnityEngine
                 return null;
             });
         }
+
+        internal static bool Has(MonoBehaviour target, string name) => Find(target.GetType(), name, 0) != null;
 
         internal static void Send(MonoBehaviour target, string name, params object[] args)
         {
