@@ -318,8 +318,8 @@ namespace UnityEngine
             return null;
         }
 
-        // Why the component is not seen: an inactive object, a disabled component or a CanvasGroup
-        // at alpha 0 on it or above it; null when it is seen.
+        // Why the component is not seen: an inactive object, a disabled component, or a CanvasGroup
+        // at alpha 0 or a disabled Canvas on it or above it; null when it is seen.
         private static string Hidden(UIBehaviour c)
         {
             if (!c.gameObject.activeInHierarchy)
@@ -330,6 +330,9 @@ namespace UnityEngine
             {
                 var group = p.GetComponent<CanvasGroup>();
                 if (group != null && group.enabled && group.alpha <= 0f)
+                    return "hidden (" + p.name + ")";
+                var canvas = p.GetComponent<Canvas>();
+                if (canvas != null && !canvas.enabled)
                     return "hidden (" + p.name + ")";
             }
             return null;
