@@ -25,6 +25,8 @@ public abstract class Ability : MonoBehaviour
 
     public AbilityData metadata;
 
+    public float disposition_duration;
+
 
 
     // / / / / / / / / / / / / / / / / / /
@@ -116,7 +118,7 @@ public abstract class Ability : MonoBehaviour
 
         gameObject_vfx.transform.localScale = Vector3.one;
 
-        Vfx vfx_component = gameObject_vfx.GetComponent<Vfx>();
+        global::Vfx vfx_component = gameObject_vfx.GetComponent<global::Vfx>();
         if (vfx_component != null)
             vfx_component.SetAbilityType(Vfx, duration);
 

@@ -29,6 +29,7 @@ public class BoostItemList : ScriptableObject
         public int rarity;
         public Sprite foreground;
         public Sprite background;
+        public Sprite dynamicDecor;
     }
 
     [Serializable]
