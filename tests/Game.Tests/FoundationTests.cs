@@ -1,0 +1,114 @@
+using System;
+using System.Buffers.Binary;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Game.Actors;
+using Game.Level;
+using Game.Managers;
+using Game.Match;
+using Game.Network;
+using Game.Network.RuntimeData;
+using Game.Network.SerializableData;
+using Game.UI;
+using Game.User;
+using Garmerel.Network;
+using UnityEngine;
+using UnityEngine.UI;
+using Utils.Optimizations;
+using Xunit;
+
+public class FoundationTests
+{
+    static T Inactive<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+    [Fact]
+    public void PooledPlayerTakesNicknameAndIndicatorOnSpawnAndGivesThemBackOnRecycle()
+    {
+        EngineLoop.Reset();
+        RemoteMutableData.abilitiesData.response.abilities = new AbilitiesLibData[0];
+        var nickname = Inactive<UINicknameItem>();
+        Set(nickname, "_nicknameLabel", nickname.gameObject.AddComponent<Text>());
+        var settings = ScriptableObject.CreateInstance<LevelItemList>();
+        settings.player = new LevelItemList.PlayerItems {
+            nickname = new LevelItemList.PoolItem { prefab = nickname.gameObject },
+            enemyIndicator = new LevelItemList.PoolItem { prefab = new GameObject("Arrow") } };
+        var level = Inactive<LevelController>();
+        Set(level, "_levelSettings", settings);
+        level.uiGameController = Inactive<UIGameController>();
+        level.uiGameController.nicknameCanvas = new GameObject("Names").AddComponent<Canvas>();
+        GMatch.Instance.levelController = level;
+        var player = Inactive<Player>();
+        player.body = new GameObject("Body", typeof(PlayerVisibilityController));
+        foreach (var f in typeof(Player).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                f.SetValue(player, ScriptableObject.CreateInstance(f.FieldType));
+        ObjectPool.CreatePool(player, 1);
+        ObjectPool.CreatePool(nickname, 1);
+
+        var ball = ObjectPool.Spawn(player);
+        var label = ball.uiNicknameItem;
+        var arrow = ball.uiEnemyIndicator;
+        label.SetName("Ann");
+        Assert.True(label.gameObject.activeSelf && arrow.activeSelf);
+        ObjectPool.Recycle(ball);
+
+        Assert.False(ball.gameObject.activeSelf || label.gameObject.activeSelf);
+        Assert.Equal("", label.GetComponent<Text>().text);
+        Assert.Same(ball, ObjectPool.Spawn(player));
+        Assert.Same(label, ball.uiNicknameItem);
+    }
+
+    [Fact]
+    public void JoinRequestCarriesTheSkinColourAsRrggbbaa()
+    {
+        EngineLoop.Reset();
+        new GameObject("NetPool", typeof(NetPool));
+        LocalData.Instance.SkinColor = new Color(1f, 0f, 0.2f, 1f);
+        LocalData.Instance.LeftHandAbility = LocalData.Instance.RightHandAbility = LocalData.Instance.UltaAbility = "sonic";
+
+        var packet = new LobbyRequestBuilder().API(EServerApi.Join).SetPlayerInfo().SetHandAbilities().ConvertToNetPacket();
+        packet.Position = 0;
+
+        Assert.Contains("\"color\":" + 0xFF0033FFu, packet.ReadString());
+    }
+
+    [Fact]
+    public void LobbyReplySystemTimeBecomesTheServerTime()
+    {
+        EngineLoop.Reset();
+        new GameObject("NetPool", typeof(NetPool));
+        GameThreadManager.Instance.SetupGameFsm();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var lobby = new LobbyServer();
+        lobby.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        using var socket = listener.AcceptTcpClient();
+        var json = Encoding.UTF8.GetBytes("{\"requestId\":0,\"uniqueId\":-1,\"system\":{\"time\":1700000000000}}");
+        var frame = new byte[6 + json.Length];
+        BinaryPrimitives.WriteInt16BigEndian(frame, 0x21D);
+        BinaryPrimitives.WriteInt32BigEndian(frame.AsSpan(2), json.Length);
+        json.CopyTo(frame, 6);
+        socket.GetStream().Write(frame);
+
+        var expected = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).LocalDateTime;
+        for (int i = 0; i < 300 && LocalData.Instance.ServerTime != expected; i++)
+        {
+            Thread.Sleep(10);
+            lobby.Update();
+        }
+        lobby.Disconnect();
+        listener.Stop();
+        Assert.Equal(expected, LocalData.Instance.ServerTime);
+    }
+}
