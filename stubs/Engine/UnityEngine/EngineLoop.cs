@@ -30,6 +30,9 @@ namespace UnityEngine
 
         public static void Invoke(Action action) => s_MainThread.Enqueue(action);
 
+        // For a host that runs its own frames: true once Application.Quit was called.
+        public static bool IsQuitting => s_Quit;
+
         internal static void QueueDestroy(Object obj, float delay) => s_DestroyQueue.Add((obj, Time.time + delay));
 
         public static void Step(float deltaTime)
