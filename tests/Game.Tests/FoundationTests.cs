@@ -88,6 +88,7 @@ public class FoundationTests
     {
         EngineLoop.Reset();
         new GameObject("NetPool", typeof(NetPool));
+        GameThreadManager.Instance.DebugLoad = GameThreadManager.Instance.gameObject.AddComponent<Game.Ui.DebugLogger>();
         GameThreadManager.Instance.SetupGameFsm();
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
