@@ -127,14 +127,23 @@ public static class Lobby
         var stream = client.GetStream();
         var session = new Session(stream);
         var head = new byte[6];
-        using (client)
-            while (ReadFully(stream, head))
-            {
-                var length = BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2));
-                var payload = new byte[Math.Clamp(length, 0, 1 << 20)];
-                if (length != payload.Length || !ReadFully(stream, payload)) break;
-                Handle(session, JsonNode.Parse(payload).AsObject());
-            }
+        try
+        {
+            using (client)
+                while (ReadFully(stream, head))
+                {
+                    var length = BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2));
+                    var payload = new byte[Math.Clamp(length, 0, 1 << 20)];
+                    if (length != payload.Length || !ReadFully(stream, payload)) break;
+                    Handle(session, JsonNode.Parse(payload).AsObject());
+                }
+        }
+        finally
+        {
+            // A player whose client is gone is no longer in a match it could come back to.
+            lock (sync)
+                if (session.Player != null) session.Player.ingame = false;
+        }
     }
 
     static bool ReadFully(Stream stream, byte[] buffer)
