@@ -99,6 +99,7 @@ public static class Lobby
         if (!string.IsNullOrEmpty(platformId) && players.TryGetValue(platformId, out var known))
             return known;
         var p = new Profile { PlatformId = string.IsNullOrEmpty(platformId) ? Guid.NewGuid().ToString("N") : platformId, Pid = ++lastPid };
+        p.battleChests.lastDay = Now;
         GiveStartAbilities(p);
         return players[p.PlatformId] = p;
     }
@@ -364,10 +365,11 @@ public static class Lobby
         return new JsonObject { ["ability"] = Node(a) };
     }
 
+    /// <summary>The daily chests start over 24 hours after their day began.</summary>
     static void NewDay(Profile p)
     {
-        if (p.battleChests.lastDay > 0 && Now - p.battleChests.lastDay >= TimeSpan.FromDays(1).TotalMilliseconds)
-            p.battleChests = new BattleChests();
+        if (Now - p.battleChests.lastDay >= TimeSpan.FromDays(1).TotalMilliseconds)
+            p.battleChests = new BattleChests { lastDay = Now };
     }
 
     static JsonNode ResetDaily(Profile p)
@@ -411,7 +413,7 @@ public static class Lobby
             if (daily != null)
             {
                 drops.Add(ChestDrop(p, "game", Chest(p, Heaviest(daily["chests"]))));
-                if (p.battleChests.step++ == 0) p.battleChests.lastDay = Now;
+                p.battleChests.step++;
             }
         }
 
