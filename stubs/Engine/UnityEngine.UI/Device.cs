@@ -45,6 +45,8 @@ namespace UnityEngine
             {
                 case "tap":
                     if (words.Length == 2) return Tap(words[1]);
+                    int nth;
+                    if (words.Length == 3 && int.TryParse(words[2], out nth) && nth > 0) return Tap(words[1], nth);
                     break;
                 case "type":
                     if (words.Length >= 2)
@@ -83,12 +85,16 @@ namespace UnityEngine
                     }
                     break;
             }
-            return "unknown command: " + line + " (commands: tap NAME, type NAME TEXT, key escape, touch X Y SECONDS, swipe left|right, wait SECONDS, screen, quit)";
+            return "unknown command: " + line + " (commands: tap NAME [N], type NAME TEXT, key escape, touch X Y SECONDS, swipe left|right, wait SECONDS, screen, quit)";
         }
 
-        private static string Tap(string name)
+        // With nth, the nth of the shown buttons of that name, in the order the screen lists them
+        // (pooled list items share one name).
+        private static string Tap(string name, int nth = 0)
         {
             var candidates = Live().OfType<Selectable>().Where(s => (s is Button || s is Toggle) && s.gameObject.name == name).ToList();
+            if (nth > 0)
+                candidates = candidates.Where(s => Hidden(s) == null).OrderBy(s => Path(s.transform), PathOrder.Instance).Skip(nth - 1).Take(1).ToList();
             if (candidates.Count == 0)
                 return "nothing named " + name + " to tap";
             var target = Pick(candidates, out var refusal);
