@@ -67,6 +67,7 @@ namespace UnityEngine
             else
             {
                 var type = FindType(e.GetProperty("type").GetString());
+                if (type == null) { Debug.LogError("Resources: " + path + " names the missing type " + e.GetProperty("type").GetString()); return null; }
                 var so = ScriptableObject.CreateInstance(type);
                 so.name = Path.GetFileName(path);
                 s_Cache[path] = so;
@@ -85,7 +86,6 @@ namespace UnityEngine
                 if ((t = asm.GetType(fullName)) != null) break;
             if (t == null)
                 try { t = System.Reflection.Assembly.Load("Game").GetType(fullName); } catch (IOException) { }
-            if (t == null) throw new InvalidDataException("Resources: no type named " + fullName);
             return s_Types[fullName] = t;
         }
 
@@ -116,6 +116,7 @@ namespace UnityEngine
                 foreach (var ce in comps.EnumerateArray())
                 {
                     var type = FindType(ce.GetProperty("type").GetString());
+                    if (type == null) { Debug.LogWarning("The referenced script (" + ce.GetProperty("type").GetString() + ") on " + go.name + " is missing!"); continue; }
                     Component c = null;
                     foreach (var existing in go.m_Components)
                         if (existing.GetType() == type && (existing is Transform || !claimed.Contains(existing))) { c = existing; break; }
