@@ -4,20 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly List<(string, AsyncOperation)> s_Pending = new List<(string, AsyncOperation)>();
-        static string s_Active = "";
 
         public static void Register(string sceneName, Action createRoots) => s_Scenes[sceneName] = createRoots;
-
-        public static Scene GetActiveScene() => new Scene { name = s_Active };
 
         public static void LoadScene(string sceneName)
         {
@@ -28,7 +20,6 @@ namespace UnityEngine.SceneManagement
             }
             foreach (var root in EngineLoop.s_Roots.ToArray())
                 if (!root.gameObject.m_DontDestroyOnLoad) Object.DestroyImmediate(root.gameObject);
-            s_Active = sceneName;
             createRoots();
         }
 
@@ -54,7 +45,6 @@ namespace UnityEngine.SceneManagement
         {
             s_Scenes.Clear();
             s_Pending.Clear();
-            s_Active = "";
         }
     }
 }

@@ -24,11 +24,10 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
-        public string currentState { get; private set; }
+        string m_State;
 
-        public void Play(string stateName) => currentState = stateName;
+        public void Play(string stateName) => m_State = stateName;
         public void SetBool(string name, bool value) => m_Bools[name] = value;
-        public bool GetBool(string name) => m_Bools.TryGetValue(name, out var v) && v;
     }
 
     public class ParticleSystem : Component

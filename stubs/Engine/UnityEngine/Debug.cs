@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
-    public enum RuntimePlatform { Android = 11 }
-
     public static class Debug
     {
         public static bool isDebugBuild => false;
@@ -51,9 +49,6 @@ namespace UnityEngine
         }
 
         public static string identifier => "com.garmerel.balls";
-        public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static string persistentDataPath { get { var p = Path.Combine(AppContext.BaseDirectory, "PersistentData"); Directory.CreateDirectory(p); return p; } }
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 

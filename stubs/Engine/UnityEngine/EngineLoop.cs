@@ -140,8 +140,6 @@ namespace UnityEngine
             });
         }
 
-        internal static bool Has(MonoBehaviour target, string name) => Find(target.GetType(), name, 0) != null;
-
         internal static void Send(MonoBehaviour target, string name, params object[] args)
         {
             var m = Find(target.GetType(), name, args.Length);

@@ -1,12 +1,9 @@
 // Stand-in for the Unity engine's GameObject: components, activation, lookups.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
@@ -157,9 +154,7 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             void Walk(GameObject go)
@@ -171,31 +166,6 @@ namespace UnityEngine
             }
             Walk(this);
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
-        // Calls the method of that name (with no argument) on every MonoBehaviour of this object.
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (var c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && Messages.Has(mb, methodName))
-                {
-                    received = true;
-                    Messages.Send(mb, methodName);
-                }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)

@@ -38,20 +38,14 @@ namespace UnityEngine
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
 
         public static void SetInt(string key, int value) => Set(key, "int", value);
-        public static void SetFloat(string key, float value) => Set(key, "float", value);
         public static void SetString(string key, string value) => Set(key, "string", value ?? "");
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) =>
             TryGet(key, "int", out var v) ? v.GetInt32() : defaultValue;
-
-        public static float GetFloat(string key) => GetFloat(key, 0);
-        public static float GetFloat(string key, float defaultValue) =>
-            TryGet(key, "float", out var v) ? v.GetSingle() : defaultValue;
 
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) =>
