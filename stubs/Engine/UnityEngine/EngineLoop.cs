@@ -93,7 +93,9 @@ namespace UnityEngine
             while (!s_Quit)
             {
                 double now = clock.Elapsed.TotalSeconds;
-                Step((float)(now - last));
+                // Like the engine's maximumDeltaTime: a long stall (or frames run meanwhile by a
+                // command such as `wait`) counts as one third of a second.
+                Step((float)Math.Min(now - last, 1.0 / 3));
                 last = now;
                 double wait = 1.0 / 60 - (clock.Elapsed.TotalSeconds - now);
                 if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
