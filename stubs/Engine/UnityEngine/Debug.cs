@@ -14,7 +14,7 @@ namespace UnityEngine
 
         static void Write(LogType type, string message, string stackTrace)
         {
-            Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message);
+            Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Application.Report(message, stackTrace, type);
         }
 
