@@ -99,6 +99,7 @@ public static class Lobby
         if (!string.IsNullOrEmpty(platformId) && players.TryGetValue(platformId, out var known))
             return known;
         var p = new Profile { PlatformId = string.IsNullOrEmpty(platformId) ? Guid.NewGuid().ToString("N") : platformId, Pid = ++lastPid };
+        p.battleChests.lastDay = Now;
         GiveStartAbilities(p);
         return players[p.PlatformId] = p;
     }
@@ -127,14 +128,23 @@ public static class Lobby
         var stream = client.GetStream();
         var session = new Session(stream);
         var head = new byte[6];
-        using (client)
-            while (ReadFully(stream, head))
-            {
-                var length = BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2));
-                var payload = new byte[Math.Clamp(length, 0, 1 << 20)];
-                if (length != payload.Length || !ReadFully(stream, payload)) break;
-                Handle(session, JsonNode.Parse(payload).AsObject());
-            }
+        try
+        {
+            using (client)
+                while (ReadFully(stream, head))
+                {
+                    var length = BinaryPrimitives.ReadInt32BigEndian(head.AsSpan(2));
+                    var payload = new byte[Math.Clamp(length, 0, 1 << 20)];
+                    if (length != payload.Length || !ReadFully(stream, payload)) break;
+                    Handle(session, JsonNode.Parse(payload).AsObject());
+                }
+        }
+        finally
+        {
+            // A player whose client is gone is no longer in a match it could come back to.
+            lock (sync)
+                if (session.Player != null) session.Player.ingame = false;
+        }
     }
 
     static bool ReadFully(Stream stream, byte[] buffer)
@@ -355,10 +365,11 @@ public static class Lobby
         return new JsonObject { ["ability"] = Node(a) };
     }
 
+    /// <summary>The daily chests start over 24 hours after their day began.</summary>
     static void NewDay(Profile p)
     {
-        if (p.battleChests.lastDay > 0 && Now - p.battleChests.lastDay >= TimeSpan.FromDays(1).TotalMilliseconds)
-            p.battleChests = new BattleChests();
+        if (Now - p.battleChests.lastDay >= TimeSpan.FromDays(1).TotalMilliseconds)
+            p.battleChests = new BattleChests { lastDay = Now };
     }
 
     static JsonNode ResetDaily(Profile p)
@@ -402,7 +413,7 @@ public static class Lobby
             if (daily != null)
             {
                 drops.Add(ChestDrop(p, "game", Chest(p, Heaviest(daily["chests"]))));
-                if (p.battleChests.step++ == 0) p.battleChests.lastDay = Now;
+                p.battleChests.step++;
             }
         }
 
