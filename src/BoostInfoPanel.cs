@@ -311,7 +311,7 @@ public class BoostInfoPanel : Panel
 
             _boostPanel.SetSlotsBlock();
 
-            _boostUpgradePanel.Load(_selectedItem.Id, _level, _title, _rarity, this);
+            _boostUpgradePanel.Load(_selectedItem.Id, _level, _description, _rarity, this);
             Game.UI.UIMenuController.Instance.MenuTabBar.Hide();
             Root.NavigationController.Push(_boostUpgradePanel, true);
         }

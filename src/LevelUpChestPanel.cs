@@ -63,6 +63,8 @@ public class LevelUpChestPanel : Panel {
     // logic methods 
     public override void Show(bool silent = false) {
         base.Show(false);
+        // The root stack may show it twice on one push; the loot is listed and added once.
+        if (_items.Count > 0) return;
 
         MasterResponseData<ChestDropResponse> response = JsonUtility.FromJson<MasterResponseData<ChestDropResponse>>(_responseData);
         ChestDropData[] drop = response.response.drop;
@@ -122,8 +124,9 @@ public class LevelUpChestPanel : Panel {
 
                             UserAbilitiesLibData ab = UserAbilitiesLibData.GetByName(fragmentData.name, Game.User.LocalData.Instance.Abilities);
 					
-                            // Unlike the chest drop panel, this does not flag a new ability.
+                            // As in the chest drop panel, an ability not had before is flagged as new.
                             ab.fragments += fragmentData.count;
+                            if (ab.total <= 0) Game.User.LocalData.Instance.HasNewAbility = ab.name;
                         }
                     }
                     else if (drop[i].content[j].name == "credits") {

@@ -50,14 +50,14 @@ public class LevelUpDropPanel : Game.UI.Panel
 		if (text == "credits")
 		{
 			this._dropType = EDrop.Credits;
-			this._battleEndDropType = EBattleEndDrop.None;
-			this._chestData = LocalData.Instance.LevelUpDrop;
+			this._battleEndDropType = (EBattleEndDrop)options[1];
+			this._chestData = this._battleEndDropType == EBattleEndDrop.Daily ? LocalData.Instance.DailyDrop : this._battleEndDropType == EBattleEndDrop.KillChest ? LocalData.Instance.KillDrop : LocalData.Instance.LevelUpDrop;
 		}
 		else if (text == "hard")
 		{
 			this._dropType = EDrop.Hard;
-			this._battleEndDropType = EBattleEndDrop.None;
-			this._chestData = LocalData.Instance.LevelUpDrop;
+			this._battleEndDropType = (EBattleEndDrop)options[1];
+			this._chestData = this._battleEndDropType == EBattleEndDrop.Daily ? LocalData.Instance.DailyDrop : this._battleEndDropType == EBattleEndDrop.KillChest ? LocalData.Instance.KillDrop : LocalData.Instance.LevelUpDrop;
 		}
 		else if (text == "chest")
 		{
@@ -130,6 +130,8 @@ public class LevelUpDropPanel : Game.UI.Panel
 	public override void Show(bool silent = false)
 	{
 		base.Show(false);
+		// The root stack may show it twice on one push; the drop is added once.
+		if (this._modelRef != null) return;
 		ChestLibData[] chest = Game.Network.RuntimeData.RemoteMutableData.chestData.response.chest;
 		Debug.LogFormat("Show battle end drop {0}", new object[]
 		{

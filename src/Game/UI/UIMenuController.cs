@@ -325,6 +325,7 @@ namespace Game.UI
 
 		public void LevelUpDropPanelOnPopComplete()
 		{
+			_levelUpDropPanel.OnPopComplete -= LevelUpDropPanelOnPopComplete;
 			ExecuteDropTask();
 		}
 
@@ -443,6 +444,7 @@ namespace Game.UI
 		public void ShowBattleEndChestDrop()
 		{
 			Debug.Log("ShowBattleEndChestDrop");
+			_levelUpDropPanel.OnPopComplete -= ShowBattleEndChestDrop;
 			
 			MenuTabBar.Hide();			
 			_menuRootPanel.NavigationController.Push(_levelUpChestPanel, true);

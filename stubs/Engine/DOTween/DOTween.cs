@@ -68,7 +68,9 @@ namespace DG.Tweening
                     Kill(t);
                     continue;
                 }
-                t.Advance(deltaTime);
+                // Safe mode, DOTween's default: a tween whose target is missing is killed quietly.
+                try { t.Advance(deltaTime); }
+                catch (System.NullReferenceException) { Kill(t); }
             }
         }
 
