@@ -69,6 +69,7 @@ public class EconomyTests
         {
             LocalData.Instance.Rank = 1;
             LocalData.Instance.Rating = 150;
+            LocalData.Instance.Xp = 120;
             LocalData.Instance.DailyDrop = Chest.Replace("NAME", "game");
             LocalData.Instance.LevelUpDrop = "{\"response\":{\"name\":\"level\",\"drop\":[{\"name\":\"credits\",\"amount\":40}],\"options\":{\"id\":0}}}";
         });
@@ -77,7 +78,7 @@ public class EconomyTests
         var loot = Do("tap DropOkButton\nwait 2\nscreen");
         Assert.Contains("\"Jump\"\n  \"x3\"", loot);
         Assert.Contains("\"x70\"", loot);
-        Assert.Contains("\"x40\"", Do("tap ChestLootOkButton\nwait 1.5\nscreen"));
+        Assert.Contains("\"New rank 1\"\n  \"x40\"", Do("tap ChestLootOkButton\nwait 1.5\nscreen"));
         Do("tap DropOkButton\nwait 1.5");
         Assert.Equal(500 + 70 + 40, LocalData.Instance.SoftCurrency);
         Assert.Equal(3, UserAbilitiesLibData.GetByName("jump", LocalData.Instance.Abilities).fragments);

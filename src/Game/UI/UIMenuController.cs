@@ -203,6 +203,9 @@ namespace Game.UI
 			// server update. They must run after the handlers are subscribed above.
 			EventManager.Instance.CallOnSoftCurrencyChanged(LocalData.Instance.SoftCurrency);
 			EventManager.Instance.CallOnHardCurrencyChanged(LocalData.Instance.HardCurrency);
+			// The level the level-up reward names comes from this, and the xp gained in a match was
+			// added while no menu listened.
+			EventManager.Instance.CallOnXpChanged(LocalData.Instance.Xp);
 
 			// This also computes _isNewRank, which CheckDailyDrop reads later in Start, so it must
 			// run first.
