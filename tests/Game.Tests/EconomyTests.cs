@@ -86,6 +86,15 @@ public class EconomyTests
     }
 
     [Fact]
+    public void DailyCurrencyDropIsReadFromTheDailyDrop()
+    {
+        Menu(() => LocalData.Instance.DailyDrop = "{\"response\":{\"name\":\"game\",\"drop\":[{\"name\":\"credits\",\"amount\":30}],\"options\":{\"id\":1}}}");
+        Assert.Contains("\"x30\"", Do("screen"));
+        Do("tap DropOkButton\nwait 1.5");
+        Assert.Equal(530, LocalData.Instance.SoftCurrency);
+    }
+
+    [Fact]
     public void Job9DailyChestPreviewAndPaidReset()
     {
         Menu();
