@@ -63,6 +63,8 @@ public class ChestDropPanel : Panel {
     // logic methods 
     public override void Show(bool silent = false) {
         base.Show(false);
+        // A reply is listed and added once; a refused buy (no reply stored) shows nothing.
+        if (string.IsNullOrEmpty(_responseData)) return;
 
         // The same JSON is parsed once per content type, because each typed view only fills the
         // fields matching its own shape.
@@ -129,13 +131,12 @@ public class ChestDropPanel : Panel {
 
                         _items.Add(item);
 
-                        // Credits are added every time Show runs, so showing the panel twice for
-                        // one response adds them twice.
                         Game.User.LocalData.Instance.SoftCurrency += creditData.amount;
                     }
                 }
             }
         }
+        _responseData = null;
     }
     // callbacks
     private void OnApplyBtnClick() {

@@ -236,8 +236,7 @@ public class ChestInfoPanel : Panel {
 	}
 
 	private void OnMarketBuyResponse(string data) {
-		// A response containing "error" anywhere is ignored, so the drop panel keeps whatever data
-		// it had before.
+		// A response containing "error" anywhere is ignored, so the drop panel has no reply to show.
 		if (!data.Contains("error")) {
 			_chestDropPanel.Load(data);
 		}
