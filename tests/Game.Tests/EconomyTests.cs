@@ -83,6 +83,8 @@ public class EconomyTests
         Assert.Equal(500 + 70 + 40, LocalData.Instance.SoftCurrency);
         Assert.Equal(3, UserAbilitiesLibData.GetByName("jump", LocalData.Instance.Abilities).fragments);
         Assert.Equal("jump", LocalData.Instance.HasNewAbility);
+        Do("tap MarketTab\nwait 1");
+        Assert.True(UIMenuController.Instance.MenuTabBar.GetItem(3).IsBlink);
     }
 
     [Fact]
@@ -169,8 +171,12 @@ public class EconomyTests
         var list = Do("tap AbilitiesTab\nwait 1.5\nscreen");
         Assert.Contains("\"Sonic\"\n  \"Level 1\"\n  \"10/10\"", list);
         Assert.Contains("\"Spikes\"", list);
-        // Acceleration lacks fragments: no upgrade.
+        Assert.False(Array.Find(UnityEngine.Object.FindObjectOfType<BoostPanel>().Items, i => i.Id == "spikes").IsAvailable);
+        // Acceleration lacks fragments, Sonic has them but not the 100 credits: no upgrade.
         Assert.Contains("button UpgradeButton [not interactable]", Do("tap UIBoostItem(Clone) 3\nwait 1.5\nscreen"));
+        LocalData.Instance.SoftCurrency = 99;
+        Assert.Contains("button UpgradeButton [not interactable]", Do("tap AbilityBackButton\nwait 1.5\ntap UIBoostItem(Clone) 4\nwait 1.5\nscreen"));
+        LocalData.Instance.SoftCurrency = 500;
         var info = Do("tap AbilityBackButton\nwait 1.5\ntap UIBoostItem(Clone) 4\nwait 1.5\nscreen");
         Assert.Contains("\"Duration\"\n  \"3 <color=#08d808ff> + 0.3s</color>\"", info);
         var upgraded = Do("tap UpgradeButton\nwait 1.5\nscreen");
