@@ -23,7 +23,7 @@ public static class Program
     /// <summary>Each scene's root objects, prefabs under src/Resources/Scenes/SCENE/.</summary>
     static readonly string[] BootRoots = { "EventSystem", "SplashPanelManager", "AudioManager", "GameThreadManager" };
     static readonly string[] MenuRoots = { "EventSystem", "LeanTouch", "UIMenuController" };
-    static readonly string[] GameRoots = { "EventSystem", "LeanTouch", "Camera", "LevelController" };
+    static readonly string[] GameRoots = { "EventSystem", "LeanTouch", "LevelController" };
 
     public static void Main()
     {

@@ -5,7 +5,7 @@ namespace Game.Fsms
 {
     /// <summary>
     /// The scene states: LoadScene waits for the profile and the library, MenuScene shows the menu,
-    /// GameScene shows the match and greets the game server it has just connected to.
+    /// GameScene shows the match (its level greets the game server).
     /// </summary>
     public class GameFsm : Fsm
     {
@@ -21,7 +21,7 @@ namespace Game.Fsms
                 case "MenuScene":
                     return new SceneState(name, "Menu");
                 case "GameScene":
-                    return new GameSceneState(name);
+                    return new SceneState(name, "Game");
             }
             return null;
         }
@@ -66,18 +66,9 @@ namespace Game.Fsms
 
             public override void Enter()
             {
+                // The popups of the scene being left go with it.
+                Game.UI.UIManager.Instance.PopupNavigationController.UnloadAll();
                 SceneManager.LoadScene(_scene);
-            }
-        }
-
-        class GameSceneState : SceneState
-        {
-            public GameSceneState(string name) : base(name, "Game") { }
-
-            public override void Enter()
-            {
-                base.Enter();
-                NetworkClientManager.Instance.ConnectToGameServer();
             }
         }
     }

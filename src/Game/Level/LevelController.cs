@@ -872,9 +872,9 @@ namespace Game.Level
 
         private void ShowStagePopup(GPStage gpStage)
         {
-            // Stage popups are suppressed during the first 3 s of arena time, which is measured
+            // Stage popups are suppressed during the last 3 s of arena time, which is measured
             // from DateTime's zero value.
-            if (Facebook.Unity.Utilities.TotalSeconds(LocalData.Instance.ArenaLifeTime) <= 3)
+            if ((LocalData.Instance.ArenaLifeTime - new DateTime()).TotalSeconds <= 3)
             {
                 return;
             }

@@ -7,7 +7,8 @@ namespace Backend;
 
 class Room
 {
-    const float LifetimeSeconds = 120f;
+    /// <summary>The library's roomLifetime; ARENA_LIFETIME (seconds) shortens it for trying a match's end.</summary>
+    static readonly float LifetimeSeconds = float.TryParse(Environment.GetEnvironmentVariable("ARENA_LIFETIME"), out var s) ? s : 120f;
     const int TickMs = 100;
     const int TicksPerSync = 10;
     const float Speed = 4f;
@@ -19,7 +20,10 @@ class Room
     const float MealRadius = 0.3f;
     const int BotCount = 5;
     const float BotJoinSeconds = 5f;
-    const float AbilitySeconds = 5f;
+    /// <summary>Each ability's action and cooldown seconds at level 1 (library), by code.</summary>
+    static readonly Dictionary<byte, (float action, float cooldown)> AbilityTimes =
+        System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "lib.json")))["abilities"].AsArray()
+            .ToDictionary(a => (byte)(int)a["code"], a => ((float)a["action"]["duration"]["value"], (float)a["cooldown"]["duration"]["value"]));
     const float ResurrectSeconds = 3f;
     /// <summary>Stage n+1 (an index into the library's stages[0].list; 0 is the client's welcome) at this many seconds left.</summary>
     static readonly float[] StageSecondsLeft = { 90f, 60f, 10f };
@@ -27,7 +31,7 @@ class Room
     // Server commands (the first byte), as LevelController.ExecuteCmd reads them.
     const byte Authorize = 0, AcceptJoining = 1, CreateMeal = 3, MealIsEaten = 4, UpdatePlayer = 5, SyncPlatforms = 7,
         TickPlatforms = 8, LeaveMatch = 10, PingUdp = 12, Ability = 15, BallDie = 16, BallResurrect = 17, Stage = 18;
-    const byte Activation = 1, Ready = 3;
+    const byte Activation = 1, Finishing = 2, Ready = 3;
 
     class Ball
     {
@@ -51,7 +55,7 @@ class Room
     readonly Ball player;
     readonly List<Ball> balls = new();
     readonly List<Meal> meals = new();
-    readonly List<(double time, byte code)> abilities = new();
+    readonly List<(double time, byte code, byte state)> abilities = new();
     readonly Random random = new();
     readonly Stopwatch clock = new();
     ushort lastMealId;
@@ -122,8 +126,9 @@ class Room
                 case 4:
                     Send(Command(PingUdp));
                     break;
-                case 5 when data.Length >= 2 && abilities.All(a => a.code != data[1]):
-                    abilities.Add((Now + AbilitySeconds, data[1]));
+                case 5 when data.Length >= 2 && abilities.All(a => a.code != data[1]) && AbilityTimes.TryGetValue(data[1], out var t):
+                    abilities.Add((Now + t.action, data[1], Finishing));
+                    abilities.Add((Now + t.action + t.cooldown, data[1], Ready));
                     SendAbility(data[1], Activation);
                     break;
             }
@@ -174,10 +179,10 @@ class Room
             Send(w);
         }
 
-        foreach (var (time, code) in abilities.Where(a => a.time <= now).ToList())
+        foreach (var a in abilities.Where(a => a.time <= now).ToList())
         {
-            abilities.Remove((time, code));
-            SendAbility(code, Ready);
+            abilities.Remove(a);
+            SendAbility(a.code, a.state);
         }
 
         foreach (var ball in balls)
