@@ -72,9 +72,7 @@ public class AdPopup : Popup
 
     private void RefreshShowTime()
     {
-        // Adds the remote interval to the stored time rather than to the current time, e.g. an
-        // interval of 24 moves it one day past its previous value.
-        LocalData.Instance.AdPopupShowTime = LocalData.Instance.AdPopupShowTime.AddHours(RemoteMutableData.controlData.response.control.client.adPopupShowTime);
+        LocalData.Instance.AdPopupShowTime = LocalData.Instance.ServerTime.AddHours(RemoteMutableData.controlData.response.control.client.adPopupShowTime);
 
         LocalData.Instance.Save();
     }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Game.Managers;
+using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Game.UI;
 using Game.User;
@@ -36,6 +38,37 @@ public class QuestCompletePanel : global::Game.UI.Panel
 		_uiTransition.Initialize();
 
 		OnShow += InitPushAnimation;
+
+		CreateItems((QuestData[])options[0]);
+	}
+
+	/// <summary>
+	/// One item per completed quest of the day's list, titled by its place in the list; their
+	/// drops make the total credited once the claim is answered.
+	/// </summary>
+	private void CreateItems(QuestData[] quests)
+	{
+		var locale = RemoteMutableData.localeData.response.locale;
+		var titles = new[] { locale.questItemTitle1, locale.questItemTitle2, locale.questItemTitle3 };
+		var items = new List<UIQuestCompleteItem>();
+		_titleLabel.text = locale.questCompleteTitle;
+		for (int i = 0; i < quests.Length; i++)
+		{
+			if (quests[i].data.current < quests[i].data.target)
+			{
+				continue;
+			}
+
+			Transform item = Instantiate(_itemPrefab);
+			item.SetParent(_content.transform, false);
+			var questItem = item.GetComponent<UIQuestCompleteItem>();
+			questItem.SetRootController(this);
+			questItem.SetType(quests[i].type);
+			questItem.SetInfo(titles[i % titles.Length], quests[i].data.drop);
+			_totalDrop += quests[i].data.drop;
+			items.Add(questItem);
+		}
+		_items = items.ToArray();
 	}
 
 	void OnDestroy() {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Text;
 using DG.Tweening;
 using Game.Managers;
+using Game.Network.RuntimeData;
 using Game.Network.SerializableData;
 using Game.UI;
 using Game.User;
@@ -27,6 +28,7 @@ public class QuestPanel : global::Game.UI.Panel
 	[SerializeField] UIPageControl _pageControl;
 
 	private UIQuestItem[] _items;
+	private Panel _questCompletePanel;
 	[SerializeField] Text _nextQuestLabel;
 	[SerializeField] Text _nextQuestDoneLabel;
 
@@ -55,6 +57,58 @@ public class QuestPanel : global::Game.UI.Panel
 		_uiTransition.Initialize();
 
 		OnShow += InitPushAnimation;
+
+		_questCompletePanel = Singleton<UIManager>.Instance.Init("QuestCompletePanel", 0, "Canvas") as Panel;
+		_questCompletePanel.Root = this;
+		_questCompletePanel.BlockHandleEscape = true;
+		CreateItems(LocalData.Instance.DailyQuests);
+	}
+
+	/// <summary>
+	/// The day's quests on one page; with none left, the done label and the countdown to the next
+	/// ones. Completed quests go to the quest complete panel, pushed once this panel is up, whose
+	/// apply claims them, so they leave the local list here.
+	/// </summary>
+	private void CreateItems(QuestData[] quests)
+	{
+		_pageControl.CreatePages(1, 1);
+		_pageControl.Rects[0] = (RectTransform)Instantiate(_contentPrefab);
+		_pageControl.Rects[0].SetParent(_contentRoot, false);
+		_pageControl.SetCurrentPage(1);
+
+		_items = new UIQuestItem[quests.Length];
+		for (int i = 0; i < quests.Length; i++)
+		{
+			Transform item = Instantiate(_itemPrefab);
+			item.SetParent(_pageControl.Rects[0], false);
+			_items[i] = item.GetComponent<UIQuestItem>();
+			_items[i].SetRootController(this);
+			_items[i].SetType(quests[i].type);
+			_items[i].SetInfo(quests[i].data.drop, quests[i].data.current, quests[i].data.target);
+		}
+
+		if (quests.Length == 0)
+		{
+			_nextQuestDoneLabel.text = RemoteMutableData.localeData.response.locale.questAllCompleted;
+			_nextQuestDoneLabel.gameObject.SetActive(true);
+			_nextQuestLabel.gameObject.SetActive(true);
+			_countdownLabel = _nextQuestLabel;
+			_countdownStartText = RemoteMutableData.localeData.response.locale.questNextTime;
+			StartCountdownTimer(Garmerel.Utils.Extensions.GetTimestampInMilliseconds());
+		}
+
+		if (Array.Exists(quests, q => q.data.current >= q.data.target))
+		{
+			_questCompletePanel.Load(quests);
+			LocalData.Instance.DailyQuests = Array.FindAll(quests, q => q.data.current < q.data.target);
+			OnPushComplete += ShowQuestComplete;
+		}
+	}
+
+	private void ShowQuestComplete()
+	{
+		OnPushComplete -= ShowQuestComplete;
+		NavigationController.Push(_questCompletePanel, true);
 	}
 
 	public override void Show(bool silent = false)

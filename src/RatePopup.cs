@@ -76,9 +76,7 @@ public class RatePopup : Popup
 
     private void RefreshShowTime()
     {
-        // The remote interval in hours is added to the previously stored show time, not to the
-        // current time.
-        LocalData.Instance.RatePopupShowTime = LocalData.Instance.RatePopupShowTime.AddHours(RemoteMutableData.controlData.response.control.client.ratePopupShowTime);
+        LocalData.Instance.RatePopupShowTime = LocalData.Instance.ServerTime.AddHours(RemoteMutableData.controlData.response.control.client.ratePopupShowTime);
 
         LocalData.Instance.Save();
     }

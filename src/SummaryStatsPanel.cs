@@ -72,6 +72,9 @@ public class SummaryStatsPanel : Panel
         _userStatsBtn.OnClick   += OnUserStatsBtnClick;
         _bestRateBtn.OnClick    += OnBestRateBtnClick;
 
+        // Pages come with the first top-hundred reply; until then Show and Hide find none.
+        _pageControl.Rects = new RectTransform[0];
+
         // Opens on the user stats tab, so the page control and leaderboard stay hidden until the
         // other tab is chosen.
         OnUserStatsBtnClick();

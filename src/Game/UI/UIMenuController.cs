@@ -74,6 +74,8 @@ namespace Game.UI
 		private Panel _boostPanel;
 		private Panel _playerInfoPanel;
 		private Panel _ratingPanel;
+		private Panel _questPanel;
+		private Panel _summaryStatsPanel;
 		private Panel _rankDropPanel;
 		private Panel _levelUpDropPanel;
 		private Panel _levelUpChestPanel;
@@ -262,6 +264,26 @@ namespace Game.UI
 			_ratingPanel.Root = _menuRootPanel;
 			_ratingPanel.BlockHandleEscape = true;
 			_ratingPanel.Load();
+
+			_questPanel = UIManager.Instance.Init("QuestPanel", 0, "Canvas") as Panel;
+			var questNavigationController = new UIPanelNavigationController
+			{
+				OnPopAllComplete = () => { _menuRootPanel.NavigationController.PushExtern(); }
+			};
+			_questPanel.SetNavigationController(questNavigationController);
+			_questPanel.Root = _menuRootPanel;
+			_questPanel.BlockHandleEscape = true;
+			_questPanel.Load();
+
+			_summaryStatsPanel = UIManager.Instance.Init("SummaryStatsPanel", 0, "Canvas") as Panel;
+			var summaryStatsNavigationController = new UIPanelNavigationController
+			{
+				OnPopAllComplete = () => { _menuRootPanel.NavigationController.PushExtern(); }
+			};
+			_summaryStatsPanel.SetNavigationController(summaryStatsNavigationController);
+			_summaryStatsPanel.Root = _menuRootPanel;
+			_summaryStatsPanel.BlockHandleEscape = true;
+			_summaryStatsPanel.Load();
 			
 			// The three reward panels are not loaded here; each Show method loads it with its data
 			// just before pushing.
@@ -303,6 +325,7 @@ namespace Game.UI
 			// Runs before any drop is queued, so the update popup goes up first and _isForceUpdate
 			// blocks the exit prompt.
 			CheckActualVersion();
+			CheckPopupShowTimes();
 
 			// The queue is drained for the first time when the lobby finishes pushing. The handler
 			// unsubscribes itself, so later lobby pushes do not dequeue again.
@@ -536,6 +559,36 @@ namespace Game.UI
 			}
 		}
 
+		/// <summary>
+		/// At most one prompt a start, and none over the update alert: the rate popup once its time
+		/// has come, else the ad. A new player gets no rate popup, and the ad only if the library
+		/// allows it for new players.
+		/// </summary>
+		private void CheckPopupShowTimes()
+		{
+			if(_isForceUpdate)
+			{
+				return;
+			}
+
+			var isNewUser = LocalData.Instance.Tutor.justReg;
+
+			if(!isNewUser && LocalData.Instance.RatePopupShowTime <= LocalData.Instance.ServerTime)
+			{
+				var ratePopup = UIManager.Instance.Init("RatePopup", 0, "Canvas");
+				ratePopup.Load(RemoteMutableData.localeData.response.locale.ratePopupTitle);
+				UIManager.Instance.PopupNavigationController.Push(ratePopup, true);
+			}
+			else if((!isNewUser || RemoteMutableData.controlData.response.control.client.adPopupForNewUser)
+				&& RemoteMutableData.adData.response.ad.Length > 0
+				&& LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime)
+			{
+				var adPopup = UIManager.Instance.Init("AdPopup", 0, "Canvas");
+				adPopup.Load(Resources.Load<Sprite>(RemoteMutableData.adData.response.ad[0].file));
+				UIManager.Instance.PopupNavigationController.Push(adPopup, true);
+			}
+		}
+
 		private void HandleEscape()
 		{
 			if(!IsRootView())
@@ -577,7 +630,8 @@ namespace Game.UI
 				_boostPanel.NavigationController.Views.Count == 0 &&
 				_marketPanel.NavigationController.Views.Count == 0 &&
 				_playerInfoPanel.NavigationController.Views.Count == 0 &&
-				_ratingPanel.NavigationController.Views.Count == 0;
+				_ratingPanel.NavigationController.Views.Count == 0 &&
+				_questPanel.NavigationController.Views.Count == 0;
 
 			return isRoot;
 		}
@@ -697,10 +751,15 @@ namespace Game.UI
 
 		private void OnQuestBtnClick(int tabTag)
 		{	
+			OnTabClick(_menuRootPanel, _questPanel);
 		}
 
 		private void OnStatisticBtnClick(int tabTag)
 		{		
+			// The lifetime figures and the top hundred are asked for on each visit.
+			NetworkClientManager.Instance.StatsOnMasterServer(DeviceInfo.IsWiFiConnected ? "WiFi" : ((DeviceInfo.NETWORK_TYPE)DeviceInfo.NetworkType).ToString());
+			NetworkClientManager.Instance.TopHundredOnMasterServer();
+			OnTabClick(_menuRootPanel, _summaryStatsPanel);
 		}
 
 		private void OnTabClick(Panel rootPanel, Panel currentPanel)

@@ -46,6 +46,7 @@ namespace Game.User
         public string KillDrop;
         public int DailyQuestStep;
         public int DailyQuestResetCount;
+        public QuestData[] DailyQuests = new QuestData[0];
         public int PreviousProgress;
         public bool MusicEnable = true;
         public bool SoundEnable = true;
@@ -223,6 +224,7 @@ namespace Game.User
             NextQuestTime = StartServerTime.AddHours(24);
             DailyQuestStep = user.battleChests.step;
             DailyQuestResetCount = user.battleChests.resetCount;
+            DailyQuests = user.dailyQuests ?? new QuestData[0];
             Abilities = new List<UserAbilitiesLibData>(user.abilities.list ?? new UserAbilitiesLibData[0]);
             var tutorial = user.tutorial;
             SetTutorial(tutorial.justReg, tutorial.game.started, tutorial.game.finished, tutorial.game.steps,

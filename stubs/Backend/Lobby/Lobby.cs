@@ -213,7 +213,11 @@ public static class Lobby
             case "billing.callback": throw new Refused("purchase not verified");
             case "ability.upgrade": return Upgrade(p, (string)r["name"]);
             case "chest.reset": return ResetDaily(p);
-            case "dailyQuests.complete": return new JsonObject();
+            case "dailyQuests.complete":
+                var quest = p.dailyQuests.Find(q => q.data.current >= q.data.target) ?? throw new Refused("no completed quest");
+                p.dailyQuests.Remove(quest);
+                p.currency.credits += quest.data.drop;
+                return new JsonObject();
             case "top":
                 return new JsonObject { ["top"] = new JsonArray(players.Values.OrderByDescending(x => x.rating).Take(100).Select(x => (JsonNode)new JsonObject {
                     ["platform_id"] = x.PlatformId, ["nickname"] = x.settings.nickname, ["rating"] = x.rating, ["maxmass"] = x.statistics.maxmass }).ToArray()) };
@@ -394,7 +398,11 @@ public static class Lobby
     static JsonNode Stats(Profile p, List<JsonObject> drops)
     {
         var pid = p.Pid.ToString();
-        var all = (MatchResults.Take(pid) ?? []).OrderByDescending(r => r.Score).ToList();
+        var results = MatchResults.Take(pid);
+        // No finished match to report (the statistics screen asks): the lifetime figures as they are.
+        if (results == null)
+            return new JsonObject { ["stats"] = Node(p.statistics), ["lastGame"] = Node(p.lastGame), ["battleChests"] = Node(p.battleChests) };
+        var all = results.OrderByDescending(r => r.Score).ToList();
         var me = all.Find(r => r.Pid == pid) ?? new MatchPlayerResult { Pid = pid, Nickname = p.settings.nickname };
         var place = all.IndexOf(me) + 1;
         if (place == 0) place = all.Count + 1;
@@ -405,6 +413,11 @@ public static class Lobby
         var s = p.statistics;
         s.games++; s.kills += me.Kills; s.deaths += me.Deaths; s.meals += me.Meals; s.maxmass = Math.Max(s.maxmass, me.MaxMass);
         p.ingame = false;
+        foreach (var q in p.dailyQuests)
+            q.data.current = Math.Min(q.data.target, q.type switch
+            {
+                "meals" => q.data.current + me.Meals, "kills" => q.data.current + me.Kills, "massOnce" => Math.Max(q.data.current, me.MaxMass), _ => q.data.current,
+            });
 
         NewDay(p);
         if (p.battleChests.step < 5)

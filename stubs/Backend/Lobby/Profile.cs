@@ -23,6 +23,8 @@ public class Profile
     public Tutorial tutorial = new();
     public Settings settings = new();
     public KillChests killChests = new();
+    /// <summary>The day's quests; the first is done already, so a new player has one to claim.</summary>
+    public List<Quest> dailyQuests = [new("meals", 30, 30, 50), new("kills", 0, 3, 100), new("massOnce", 0, 2, 150)];
 }
 
 public class Currency { public int credits, hard; }
@@ -38,3 +40,9 @@ public class LobbyTutorial { public List<int> steps = []; public bool started, f
 public class Settings { public int gesture = 1; public string nickname = "Player"; public string[] hand = ["", "", ""]; public Skin skin = new(); }
 public class Skin { public int id = 1; public uint color = 0xFF3A3AFF; }
 public class KillChests { public long dropStamp; public int counter, progress; }
+public class Quest(string type, float current, float target, int drop)
+{
+    public string type = type;
+    public QuestProgress data = new() { current = current, target = target, drop = drop };
+}
+public class QuestProgress { public float current, target; public int drop; }

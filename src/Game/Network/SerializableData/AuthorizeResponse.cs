@@ -23,6 +23,7 @@ namespace Game.Network.SerializableData {
 			public StatsData statistics;
 			public MatchStatsData lastGame;
 			public DailyQuestsData battleChests;
+			public QuestData[] dailyQuests;
 			public UserAbilitiesData abilities;
 			public UserTutorialData tutorial;
 			public UserSettingsData settings;
