@@ -560,28 +560,23 @@ namespace Game.UI
 		}
 
 		/// <summary>
-		/// At most one prompt a start, and none over the update alert: the rate popup once its time
-		/// has come, else the ad. A new player gets no rate popup, and the ad only if the library
-		/// allows it for new players.
+		/// At most one prompt a start, and none over a popup already open (the update alert, the
+		/// tutorial's match search): the rate popup once its time has come, else the ad.
 		/// </summary>
 		private void CheckPopupShowTimes()
 		{
-			if(_isForceUpdate)
+			if(UIManager.Instance.PopupNavigationController.OpenedViewAmount > 0)
 			{
 				return;
 			}
 
-			var isNewUser = LocalData.Instance.Tutor.justReg;
-
-			if(!isNewUser && LocalData.Instance.RatePopupShowTime <= LocalData.Instance.ServerTime)
+			if(LocalData.Instance.RatePopupShowTime <= LocalData.Instance.ServerTime)
 			{
 				var ratePopup = UIManager.Instance.Init("RatePopup", 0, "Canvas");
 				ratePopup.Load(RemoteMutableData.localeData.response.locale.ratePopupTitle);
 				UIManager.Instance.PopupNavigationController.Push(ratePopup, true);
 			}
-			else if((!isNewUser || RemoteMutableData.controlData.response.control.client.adPopupForNewUser)
-				&& RemoteMutableData.adData.response.ad.Length > 0
-				&& LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime)
+			else if(RemoteMutableData.adData.response.ad.Length > 0 && LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime)
 			{
 				var adPopup = UIManager.Instance.Init("AdPopup", 0, "Canvas");
 				adPopup.Load(Resources.Load<Sprite>(RemoteMutableData.adData.response.ad[0].file));
