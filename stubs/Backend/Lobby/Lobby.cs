@@ -413,11 +413,10 @@ public static class Lobby
         var s = p.statistics;
         s.games++; s.kills += me.Kills; s.deaths += me.Deaths; s.meals += me.Meals; s.maxmass = Math.Max(s.maxmass, me.MaxMass);
         p.ingame = false;
+        // Quests: meals and kills add up, the mass quest keeps the best game.
         foreach (var q in p.dailyQuests)
-            q.data.current = Math.Min(q.data.target, q.type switch
-            {
-                "meals" => q.data.current + me.Meals, "kills" => q.data.current + me.Kills, "massOnce" => Math.Max(q.data.current, me.MaxMass), _ => q.data.current,
-            });
+            q.data.current = Math.Min(q.data.target, q.type == "massOnce" ? Math.Max(q.data.current, me.MaxMass)
+                : q.data.current + (q.type == "meals" ? me.Meals : q.type == "kills" ? me.Kills : 0));
 
         NewDay(p);
         if (p.battleChests.step < 5)
