@@ -69,6 +69,8 @@ class Room
         this.pid = pid;
         player = NewBall(playerId, nickname, 0xFFFFFF);
         player.Result.Pid = pid;
+        // The client's camera starts at yaw 0 and its turns are absolute, so the ball starts along it.
+        player.Angle = 0;
         for (int i = 0; i < BotCount - 1; i++)
             NewBall(101 + i, "Bot " + (i + 1), (uint)random.Next(0x1000000));
         for (int i = 0; i < MealCount; i++)
