@@ -33,7 +33,6 @@ public class RankItemPanel : Panel
     {
         base.OnRegister();
 
-        EventManager.OnAbilityUpgradeResponse += OnAbilityUpgradeResponse;
         _backBtn.OnClick += OnBackBtnClick;
 
         CustomHandleEscape = OnBackBtnClick;

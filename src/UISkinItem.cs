@@ -54,6 +54,7 @@ public class UISkinItem : MonoBehaviour
     private void OnSelectBtnClick()
     {
         LocalData.Instance.CurrentSkin = _skinId;
+        LocalData.Instance.SkinColor = SkinItemList.GetColorById(_skinId);
         LocalData.Instance.Save();
 
         Singleton<NetworkClientManager>.Instance.SkinOnMasterServer();
@@ -91,7 +92,7 @@ public class UISkinItem : MonoBehaviour
     public void SetAvailableState(bool flag)
     {
         _btn.SetAvailableFlag(flag);
-        _selectedLabel.enabled = flag;
+        _selectedLabel.enabled &= flag;
         _image.material = UIMenuController.Instance.rewardItemList.GetDropMaterial(!flag);
     }
 }

@@ -123,6 +123,8 @@ namespace Game.UI
 		private void Awake()
 		{
 			_instance = this;
+			// The popups of the scene left behind are destroyed; their entries would count as open.
+			UIManager.Instance.PopupNavigationController.UnloadAll();
 			EventManager.OnEscapeDown += HandleEscape;
 		
 			EventManager.OnXpChanged += OnXpChanged;
