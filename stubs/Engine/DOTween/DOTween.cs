@@ -68,7 +68,9 @@ namespace DG.Tweening
                     Kill(t);
                     continue;
                 }
-                t.Advance(deltaTime);
+                // Safe mode: a tween whose target is missing (its getter or setter throws) is killed.
+                try { t.Advance(deltaTime); }
+                catch (System.NullReferenceException) { Kill(t); }
             }
         }
 
