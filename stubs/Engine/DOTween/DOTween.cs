@@ -68,7 +68,7 @@ namespace DG.Tweening
                     Kill(t);
                     continue;
                 }
-                // Safe mode: a tween whose target is missing (its getter or setter throws) is killed.
+                // Safe mode, DOTween's default: a tween whose target is missing is killed quietly.
                 try { t.Advance(deltaTime); }
                 catch (System.NullReferenceException) { Kill(t); }
             }
