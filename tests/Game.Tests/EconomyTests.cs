@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using Game.Managers;
 using Game.Network.SerializableData;
@@ -38,13 +37,6 @@ public class EconomyTests
     {
         EngineLoop.Reset();
         Backend.Lobby.Start();
-        // The profile tab and ranks tab views are another helper's; a bare panel stands in if absent.
-        foreach (var name in new[] { "PlayerInfoPanel", "RatingPanel" })
-        {
-            var path = Path.Combine(AppContext.BaseDirectory, "Resources/UI/Panels/" + name + ".json");
-            if (!File.Exists(path))
-                File.WriteAllText(path, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources/UI/Panels/MenuRootPanel.json")).Replace("\"MenuRootPanel\"", "\"" + name + "\""));
-        }
         Program.Start();
         SceneManager.Register("Menu", () => { });
         RunUntil(() => GameThreadManager.Instance.IsGameFsmInited && GameThreadManager.Instance.CurrentState == "MenuScene");
