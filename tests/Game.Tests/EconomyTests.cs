@@ -36,12 +36,16 @@ public class EconomyTests
     static void Menu(Action before = null)
     {
         EngineLoop.Reset();
+        // A fresh app start: the game keeps its store connection in a static field.
+        typeof(PurchaserManager).GetField("_storeController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Backend.Lobby.Start();
         Program.Start();
         SceneManager.Register("Menu", () => { });
         RunUntil(() => GameThreadManager.Instance.IsGameFsmInited && GameThreadManager.Instance.CurrentState == "MenuScene");
         NetworkClientManager.Instance.AuthorizeOnMasterServer();
         RunUntil(() => !LocalData.Instance.Tutor.justReg);
+        // The rate and ad prompts are not due.
+        LocalData.Instance.RatePopupShowTime = LocalData.Instance.AdPopupShowTime = DateTime.Now.AddYears(1);
         before?.Invoke();
         SceneManager.Register("Menu", () =>
         {
