@@ -28,7 +28,7 @@ public class EconomyTests
     {
         var output = "";
         foreach (var c in commands.Split('\n'))
-        output += Device.Run(c) + "\n";
+            output += Device.Run(c) + "\n";
         return output;
     }
 
