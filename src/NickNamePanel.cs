@@ -37,8 +37,6 @@ public class NickNamePanel : MonoBehaviour {
     }
 
     void OnOkButtonClick() {
-        CheckNickname();
-
         if (!CheckNickname()) {
             ShowNicknameHint();
         }

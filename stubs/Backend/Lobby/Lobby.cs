@@ -111,6 +111,7 @@ public static class Lobby
         var had = tutorial["hand"].AsArray().Select(n => (string)n).Append((string)tutorial["upgrade"]).ToList();
         p.abilities.list = [];
         UnlockAbilities(p, 1);
+        p.abilities.list.AddRange(had.Where(h => !p.abilities.list.Exists(a => a.name == h)).Select(h => new UserAbility { name = h }));
         foreach (var a in p.abilities.list.Where(a => had.Contains(a.name)))
         {
             a.fragments = a.name == (string)tutorial["upgrade"] ? (int)RarityLevels(a.name)[0]["fragments"] : 0;
