@@ -6,6 +6,8 @@ namespace Backend;
 public class MatchPlayerResult
 {
     public string Pid;
+    /// <summary>The player's id in the match (the client's ball id).</summary>
+    public int Id;
     public string Nickname;
     public int Kills;
     public int Deaths;

@@ -21,6 +21,8 @@ public static class Arena
 
     public static void Start()
     {
+        if (Udp != null)
+            return;
         var address = IPAddress.Parse("127.0.0.2");
         try
         {
@@ -42,6 +44,13 @@ public static class Arena
             }
         }) { IsBackground = true }.Start();
         new Thread(ReceiveUdp) { IsBackground = true }.Start();
+    }
+
+    /// <summary>Stops every running match at once, as when the game server goes away.</summary>
+    public static void Stop()
+    {
+        foreach (var room in Rooms.Values)
+            room.Stop();
     }
 
     static void ReceiveUdp()

@@ -8,7 +8,7 @@ namespace Backend;
 class Room
 {
     /// <summary>The library's roomLifetime; ARENA_LIFETIME (seconds) shortens it for trying a match's end.</summary>
-    static readonly float LifetimeSeconds = float.TryParse(Environment.GetEnvironmentVariable("ARENA_LIFETIME"), out var s) ? s : 120f;
+    readonly float LifetimeSeconds = float.TryParse(Environment.GetEnvironmentVariable("ARENA_LIFETIME"), out var s) ? s : 120f;
     const int TickMs = 100;
     const int TicksPerSync = 10;
     const float Speed = 4f;
@@ -133,6 +133,13 @@ class Room
                     break;
             }
         }
+    }
+
+    /// <summary>The server goes away: the match ends without LeaveMatch and the connection closes.</summary>
+    public void Stop()
+    {
+        End(false);
+        stream.Close();
     }
 
     /// <summary>Ends the match once: reports the figures for the lobby's stats, then sends LeaveMatch if asked.</summary>
@@ -333,7 +340,7 @@ class Room
     {
         var (x, y) = RandomPlace();
         var ball = new Ball { Id = id, Nickname = nickname, Color = color, Mass = StartMass, X = x, Y = y, Angle = (float)(random.NextDouble() * 2 * Math.PI) };
-        ball.Result = new MatchPlayerResult { Nickname = nickname, MaxMass = StartMass };
+        ball.Result = new MatchPlayerResult { Id = id, Nickname = nickname, MaxMass = StartMass };
         balls.Add(ball);
         return ball;
     }

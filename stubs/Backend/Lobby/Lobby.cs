@@ -442,9 +442,8 @@ public static class Lobby
         {
             ["stats"] = Node(p.statistics),
             ["lastGame"] = Node(p.lastGame),
-            // The results carry no in-match player id, so no row claims to be the local player's (id -1).
             ["lastGameExtend"] = new JsonArray(all.Select((r, i) => (JsonNode)new JsonObject {
-                ["id"] = -1, ["nickname"] = r.Nickname, ["kills"] = r.Kills, ["deaths"] = r.Deaths, ["gainedmass"] = r.GainedMass,
+                ["id"] = r.Id, ["nickname"] = r.Nickname, ["kills"] = r.Kills, ["deaths"] = r.Deaths, ["gainedmass"] = r.GainedMass,
                 ["score"] = r.Score, ["rating"] = MatchRating(i + 1, r.Kills) }).ToArray()),
             ["battleChests"] = Node(p.battleChests),
             ["userData"] = new JsonObject { ["killChests"] = Node(p.killChests) },
