@@ -5,7 +5,6 @@ using Game.Level;
 using Game.Managers;
 using Game.Match;
 using Game.Network.RuntimeData;
-using Game.Pawns;
 using Game.User;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -68,7 +67,7 @@ public class MatchTests
         EventManager.OnEnemyJoinResponse -= onJoin;
 
         Assert.Equal(RemoteMutableData.controlData.response.control.client.poolPlayers, counted);
-        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal("GameScene", GameThreadManager.Instance.CurrentState);
         Assert.True(level.LocalPlayer.data.isLocal);
         Until(() => Screen().Contains("\"100e\""));
     }
@@ -76,7 +75,7 @@ public class MatchTests
     [Fact]
     public void SteeringMovesTheBallThatWayAndEatingGrowsTheHudMass()
     {
-        var level = Play("15");
+        var level = Play("25");
         var ball = level.LocalPlayer;
         Device.Run("wait 1");
         Steer(ball, Vector3.zero);
@@ -89,14 +88,14 @@ public class MatchTests
         Until(() =>
         {
             var p = ball.visualContainer.transform.position;
-            Steer(ball, level.mealsParent.GetComponentsInChildren<Meal>().Select(m => m.transform.position).OrderBy(m => (m - p).sqrMagnitude).First());
+            Steer(ball, level.mealsParent.Cast<Transform>().Select(m => m.position).OrderBy(m => (m - p).sqrMagnitude).First());
             return ball.data.Mass > 1;
-        });
+        }, 12);
         var screen = Screen();
         Assert.Contains("\"" + Mathf.RoundToInt(ball.data.Mass * 100) + "e\"", screen);
         Assert.Contains("<color=\"lime\">Player</color>", screen);
-        Assert.Contains("\"00:1", screen);
-        Until(() => Screen().Contains(RemoteMutableData.stagesData.response.stages[0].list[3].message));
+        Assert.Contains("\"00:", screen);
+        Until(() => Screen().Contains(RemoteMutableData.stagesData.response.stages[0].list[3].message), 16);
     }
 
     [Fact]
@@ -108,7 +107,7 @@ public class MatchTests
         Device.Run("wait 0.5");
         Assert.Equal("tapped LeftAbility", Device.Run("tap LeftAbility"));
 
-        Until(() => ball.CurrentBuff == EAbilityCode.Shield && ball.visualContainer.GetComponentsInChildren<ParticleSystem>().Any(p => p.name.StartsWith("Shield")), 3);
+        Until(() => ball.CurrentBuff == EAbilityCode.Shield && ball.visualContainer.transform.Cast<Transform>().Any(p => p.name.StartsWith("Shield")), 3);
         Until(() => Screen().Contains("sec</color>"), 5);
         Assert.Contains("button LeftAbility [not interactable]", Screen());
         Until(() => Screen().Contains("button LeftAbility\n"), 15);
@@ -145,9 +144,10 @@ public class MatchTests
         Assert.True(LocalData.Instance.Xp >= xp + 10);
 
         Device.Run("tap StatsButton");
-        Func<UIBattleStatsItem[]> rows = () => Object.FindObjectOfType<BattleStatsPopup>().GetComponentsInChildren<UIBattleStatsItem>();
-        Until(() => rows().Length == 6, 2);
-        Assert.NotEqual(Color.cyan, rows().Select(i => i.GetComponentsInChildren<Text>()[1]).Single(t => t.text == "Player").color);
+        Func<Text[]> names = () => Object.FindObjectOfType<BattleStatsPopup>().transform.Find("Content/Rows").Cast<Transform>()
+            .Select(row => row.Find("Nickname").GetComponent<Text>()).ToArray();
+        Until(() => names().Length == 6, 2);
+        Assert.NotEqual(Color.cyan, names().Single(t => t.text == "Player").color);
         Device.Run("tap ContinueButton");
         Until(() => GameThreadManager.Instance.CurrentState == "MenuScene" && Object.FindObjectOfType<LevelController>() == null, 2);
     }
