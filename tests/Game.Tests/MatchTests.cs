@@ -69,7 +69,7 @@ public class MatchTests
         Assert.Equal(RemoteMutableData.controlData.response.control.client.poolPlayers, counted);
         Assert.Equal("GameScene", GameThreadManager.Instance.CurrentState);
         Assert.True(level.LocalPlayer.data.isLocal);
-        Until(() => Screen().Contains("\"100e\""));
+        Assert.Contains("\"" + Mathf.RoundToInt(level.LocalPlayer.data.Mass * 100) + "e\"", Screen());
     }
 
     [Fact]
