@@ -74,6 +74,8 @@ namespace Game.UI
 		private Panel _boostPanel;
 		private Panel _playerInfoPanel;
 		private Panel _ratingPanel;
+		private Panel _questPanel;
+		private Panel _summaryStatsPanel;
 		private Panel _rankDropPanel;
 		private Panel _levelUpDropPanel;
 		private Panel _levelUpChestPanel;
@@ -123,6 +125,8 @@ namespace Game.UI
 		private void Awake()
 		{
 			_instance = this;
+			// The popups of the scene left behind are destroyed; their entries would count as open.
+			UIManager.Instance.PopupNavigationController.UnloadAll();
 			EventManager.OnEscapeDown += HandleEscape;
 		
 			EventManager.OnXpChanged += OnXpChanged;
@@ -203,6 +207,9 @@ namespace Game.UI
 			// server update. They must run after the handlers are subscribed above.
 			EventManager.Instance.CallOnSoftCurrencyChanged(LocalData.Instance.SoftCurrency);
 			EventManager.Instance.CallOnHardCurrencyChanged(LocalData.Instance.HardCurrency);
+			// The level the level-up reward names comes from this, and the xp gained in a match was
+			// added while no menu listened.
+			EventManager.Instance.CallOnXpChanged(LocalData.Instance.Xp);
 
 			// This also computes _isNewRank, which CheckDailyDrop reads later in Start, so it must
 			// run first.
@@ -262,6 +269,26 @@ namespace Game.UI
 			_ratingPanel.Root = _menuRootPanel;
 			_ratingPanel.BlockHandleEscape = true;
 			_ratingPanel.Load();
+
+			_questPanel = UIManager.Instance.Init("QuestPanel", 0, "Canvas") as Panel;
+			var questNavigationController = new UIPanelNavigationController
+			{
+				OnPopAllComplete = () => { _menuRootPanel.NavigationController.PushExtern(); }
+			};
+			_questPanel.SetNavigationController(questNavigationController);
+			_questPanel.Root = _menuRootPanel;
+			_questPanel.BlockHandleEscape = true;
+			_questPanel.Load();
+
+			_summaryStatsPanel = UIManager.Instance.Init("SummaryStatsPanel", 0, "Canvas") as Panel;
+			var summaryStatsNavigationController = new UIPanelNavigationController
+			{
+				OnPopAllComplete = () => { _menuRootPanel.NavigationController.PushExtern(); }
+			};
+			_summaryStatsPanel.SetNavigationController(summaryStatsNavigationController);
+			_summaryStatsPanel.Root = _menuRootPanel;
+			_summaryStatsPanel.BlockHandleEscape = true;
+			_summaryStatsPanel.Load();
 			
 			// The three reward panels are not loaded here; each Show method loads it with its data
 			// just before pushing.
@@ -303,6 +330,7 @@ namespace Game.UI
 			// Runs before any drop is queued, so the update popup goes up first and _isForceUpdate
 			// blocks the exit prompt.
 			CheckActualVersion();
+			CheckPopupShowTimes();
 
 			// The queue is drained for the first time when the lobby finishes pushing. The handler
 			// unsubscribes itself, so later lobby pushes do not dequeue again.
@@ -325,6 +353,7 @@ namespace Game.UI
 
 		public void LevelUpDropPanelOnPopComplete()
 		{
+			_levelUpDropPanel.OnPopComplete -= LevelUpDropPanelOnPopComplete;
 			ExecuteDropTask();
 		}
 
@@ -443,6 +472,7 @@ namespace Game.UI
 		public void ShowBattleEndChestDrop()
 		{
 			Debug.Log("ShowBattleEndChestDrop");
+			_levelUpDropPanel.OnPopComplete -= ShowBattleEndChestDrop;
 			
 			MenuTabBar.Hide();			
 			_menuRootPanel.NavigationController.Push(_levelUpChestPanel, true);
@@ -536,6 +566,31 @@ namespace Game.UI
 			}
 		}
 
+		/// <summary>
+		/// At most one prompt a start, and none over a popup already open (the update alert, the
+		/// tutorial's match search): the rate popup once its time has come, else the ad.
+		/// </summary>
+		private void CheckPopupShowTimes()
+		{
+			if(UIManager.Instance.PopupNavigationController.OpenedViewAmount > 0)
+			{
+				return;
+			}
+
+			if(LocalData.Instance.RatePopupShowTime <= LocalData.Instance.ServerTime)
+			{
+				var ratePopup = UIManager.Instance.Init("RatePopup", 0, "Canvas");
+				ratePopup.Load(RemoteMutableData.localeData.response.locale.ratePopupTitle);
+				UIManager.Instance.PopupNavigationController.Push(ratePopup, true);
+			}
+			else if(RemoteMutableData.adData.response.ad.Length > 0 && LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime)
+			{
+				var adPopup = UIManager.Instance.Init("AdPopup", 0, "Canvas");
+				adPopup.Load(Resources.Load<Sprite>(RemoteMutableData.adData.response.ad[0].file));
+				UIManager.Instance.PopupNavigationController.Push(adPopup, true);
+			}
+		}
+
 		private void HandleEscape()
 		{
 			if(!IsRootView())
@@ -577,7 +632,8 @@ namespace Game.UI
 				_boostPanel.NavigationController.Views.Count == 0 &&
 				_marketPanel.NavigationController.Views.Count == 0 &&
 				_playerInfoPanel.NavigationController.Views.Count == 0 &&
-				_ratingPanel.NavigationController.Views.Count == 0;
+				_ratingPanel.NavigationController.Views.Count == 0 &&
+				_questPanel.NavigationController.Views.Count == 0;
 
 			return isRoot;
 		}
@@ -697,10 +753,15 @@ namespace Game.UI
 
 		private void OnQuestBtnClick(int tabTag)
 		{	
+			OnTabClick(_menuRootPanel, _questPanel);
 		}
 
 		private void OnStatisticBtnClick(int tabTag)
 		{		
+			// The lifetime figures and the top hundred are asked for on each visit.
+			NetworkClientManager.Instance.StatsOnMasterServer(DeviceInfo.IsWiFiConnected ? "WiFi" : ((DeviceInfo.NETWORK_TYPE)DeviceInfo.NetworkType).ToString());
+			NetworkClientManager.Instance.TopHundredOnMasterServer();
+			OnTabClick(_menuRootPanel, _summaryStatsPanel);
 		}
 
 		private void OnTabClick(Panel rootPanel, Panel currentPanel)
