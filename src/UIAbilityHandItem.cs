@@ -256,7 +256,7 @@ public class UIAbilityHandItem : MonoBehaviour
 
             // During the game tutorial, "acceleration" is left alone here.
             // FillForegroundImageInTutor unlocks it instead.
-            if(LocalData.Instance.Tutor.gameTutorialFinished || _abilityName != "acceleration")
+            if(!Singleton<TutorialManager>.Instance.TutorialAvailable || _abilityName != "acceleration")
             {
                 _foregroundImage.DOFillAmount(1, TIME_TO_AVAILABLE_ABILITY).SetEase(Ease.Linear).Play();
                 _countLabel.text = string.Empty;
@@ -267,7 +267,7 @@ public class UIAbilityHandItem : MonoBehaviour
         }
         else
         {
-            if (LocalData.Instance.Tutor.gameTutorialFinished || _abilityName != "acceleration")
+            if (!Singleton<TutorialManager>.Instance.TutorialAvailable || _abilityName != "acceleration")
             {
                 // Partial fill is mass / required, for example 1.2 / 1.5 = 0.8.
                 _foregroundImage.DOFillAmount(val / _requiredMass, TIME_TO_AVAILABLE_ABILITY).SetEase(Ease.Linear).Play();

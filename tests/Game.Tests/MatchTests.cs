@@ -105,6 +105,7 @@ public class MatchTests
         Assert.Contains("button LeftAbility [not interactable]", Screen());
         ball.SetMass(1.6f, ball.CalculateRadius(1.6f));
         Device.Run("wait 0.5");
+        Assert.DoesNotContain("button RightAbility [", Screen());
         Assert.Equal("tapped LeftAbility", Device.Run("tap LeftAbility"));
 
         Until(() => ball.CurrentBuff == EAbilityCode.Shield && ball.visualContainer.transform.Cast<Transform>().Any(p => p.name.StartsWith("Shield")), 3);
