@@ -29,6 +29,12 @@ public class MatchTests
     /// <summary>A returning player (not just registered, tutorial hands set) in the menu presses Play.</summary>
     static LevelController Play(string lifetime)
     {
+        Menu(lifetime);
+        return Press();
+    }
+
+    static void Menu(string lifetime)
+    {
         Environment.SetEnvironmentVariable("ARENA_LIFETIME", lifetime);
         EngineLoop.Reset();
         Backend.Lobby.Start();
@@ -42,6 +48,10 @@ public class MatchTests
             root => Object.Instantiate(Resources.Load<GameObject>("Scenes/Menu/" + root)).name = root));
         SceneManager.LoadScene("Menu");
         Device.Run("wait 0.5");
+    }
+
+    static LevelController Press()
+    {
         GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
         Until(() => GMatch.Instance.levelController != null && GMatch.Instance.levelController.LocalPlayer != null);
         return GMatch.Instance.levelController;
@@ -58,12 +68,18 @@ public class MatchTests
     }
 
     [Fact]
-    public void PlayCountsThePlayersJoinsAndLoadsTheMatch()
+    public void PlayWithABadNicknameOpensTheSettingsElseCountsThePlayersJoinsAndLoadsTheMatch()
     {
         var counted = 0;
         Utils.Delegates.Shared.IntDelegate onJoin = n => counted = n;
         EventManager.OnEnemyJoinResponse += onJoin;
-        var level = Play("30");
+        Menu("30");
+        LocalData.Instance.Nickname = "Ann Lee";
+        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+        Device.Run("wait 1");
+        Assert.True(Object.FindObjectOfType<SettingsPopup>() != null && Object.FindObjectOfType<StandbyPopup>() == null);
+        LocalData.Instance.Nickname = "Ann";
+        var level = Press();
         EventManager.OnEnemyJoinResponse -= onJoin;
 
         Assert.Equal(RemoteMutableData.controlData.response.control.client.poolPlayers, counted);
