@@ -207,6 +207,9 @@ namespace Game.UI
 			// server update. They must run after the handlers are subscribed above.
 			EventManager.Instance.CallOnSoftCurrencyChanged(LocalData.Instance.SoftCurrency);
 			EventManager.Instance.CallOnHardCurrencyChanged(LocalData.Instance.HardCurrency);
+			// The level the level-up reward names comes from this, and the xp gained in a match was
+			// added while no menu listened.
+			EventManager.Instance.CallOnXpChanged(LocalData.Instance.Xp);
 
 			// This also computes _isNewRank, which CheckDailyDrop reads later in Start, so it must
 			// run first.
@@ -350,6 +353,7 @@ namespace Game.UI
 
 		public void LevelUpDropPanelOnPopComplete()
 		{
+			_levelUpDropPanel.OnPopComplete -= LevelUpDropPanelOnPopComplete;
 			ExecuteDropTask();
 		}
 
@@ -468,6 +472,7 @@ namespace Game.UI
 		public void ShowBattleEndChestDrop()
 		{
 			Debug.Log("ShowBattleEndChestDrop");
+			_levelUpDropPanel.OnPopComplete -= ShowBattleEndChestDrop;
 			
 			MenuTabBar.Hide();			
 			_menuRootPanel.NavigationController.Push(_levelUpChestPanel, true);
