@@ -119,7 +119,7 @@ public class MatchTests
     {
         var ball = Play("40").LocalPlayer;
         Assert.Contains("button LeftAbility [not interactable]", Screen());
-        ball.SetMass(1.6f, ball.CalculateRadius(1.6f));
+        ball.SetMass(2.6f, ball.CalculateRadius(2.6f));
         Device.Run("wait 0.5");
         Assert.DoesNotContain("button RightAbility [", Screen());
         Assert.Equal("tapped LeftAbility", Device.Run("tap LeftAbility"));
