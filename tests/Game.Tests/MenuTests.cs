@@ -58,7 +58,8 @@ public class MenuTests
     {
         EngineLoop.Reset();
         Backend.Lobby.Start();
-        _ = LocalData.Instance;
+        // Who has just been shown the rate and ad prompts.
+        LocalData.Instance.RatePopupShowTime = LocalData.Instance.AdPopupShowTime = DateTime.MaxValue;
         EventManager.OnAuthorizeResponse += Returning;
         Sent.Clear();
         Application.logMessageReceived -= Log;
