@@ -111,6 +111,7 @@ public static class Lobby
         var had = tutorial["hand"].AsArray().Select(n => (string)n).Append((string)tutorial["upgrade"]).ToList();
         p.abilities.list = [];
         UnlockAbilities(p, 1);
+        p.abilities.list.AddRange(had.Where(h => !p.abilities.list.Exists(a => a.name == h)).Select(h => new UserAbility { name = h }));
         foreach (var a in p.abilities.list.Where(a => had.Contains(a.name)))
         {
             a.fragments = a.name == (string)tutorial["upgrade"] ? (int)RarityLevels(a.name)[0]["fragments"] : 0;
@@ -454,9 +455,8 @@ public static class Lobby
         {
             ["stats"] = Node(p.statistics),
             ["lastGame"] = Node(p.lastGame),
-            // The results carry no in-match player id, so no row claims to be the local player's (id -1).
             ["lastGameExtend"] = new JsonArray(all.Select((r, i) => (JsonNode)new JsonObject {
-                ["id"] = -1, ["nickname"] = r.Nickname, ["kills"] = r.Kills, ["deaths"] = r.Deaths, ["gainedmass"] = r.GainedMass,
+                ["id"] = r.Id, ["nickname"] = r.Nickname, ["kills"] = r.Kills, ["deaths"] = r.Deaths, ["gainedmass"] = r.GainedMass,
                 ["score"] = r.Score, ["rating"] = MatchRating(i + 1, r.Kills) }).ToArray()),
             ["battleChests"] = Node(p.battleChests),
             ["userData"] = new JsonObject { ["killChests"] = Node(p.killChests) },
