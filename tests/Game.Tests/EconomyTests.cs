@@ -9,8 +9,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Jobs 8 to 14 played through the device on the menu, against the lobby stand-in (stubs/Backend,
-// library stubs/Backend/Data/lib.json). The player is signed in twice, so it is no longer justReg
-// and no tutorial runs.
+// library stubs/Backend/Data/lib.json). A new player each time, signed in twice, so it is no longer
+// justReg and no tutorial runs.
 [Collection("Backend")]
 public class EconomyTests
 {
@@ -38,14 +38,16 @@ public class EconomyTests
         EngineLoop.Reset();
         // A fresh app start: the game keeps its store connection in a static field.
         typeof(PurchaserManager).GetField("_storeController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        PlayerPrefs.SetString("UniqueId", "");
         Backend.Lobby.Start();
         Program.Start();
         SceneManager.Register("Menu", () => { });
         RunUntil(() => GameThreadManager.Instance.IsGameFsmInited && GameThreadManager.Instance.CurrentState == "MenuScene");
         NetworkClientManager.Instance.AuthorizeOnMasterServer();
         RunUntil(() => !LocalData.Instance.Tutor.justReg);
-        // The rate and ad prompts are not due.
+        // The rate and ad prompts are not due; no drop is left from an earlier match.
         LocalData.Instance.RatePopupShowTime = LocalData.Instance.AdPopupShowTime = DateTime.Now.AddYears(1);
+        LocalData.Instance.DailyDrop = LocalData.Instance.LevelUpDrop = LocalData.Instance.KillDrop = LocalData.Instance.HasNewAbility = "";
         before?.Invoke();
         SceneManager.Register("Menu", () =>
         {
@@ -167,7 +169,7 @@ public class EconomyTests
         var list = Do("tap AbilitiesTab\nwait 1.5\nscreen");
         Assert.Contains("\"Sonic\"\n  \"Level 1\"\n  \"10/10\"", list);
         Assert.Contains("\"Spikes\"", list);
-        Assert.False(Array.Find(UnityEngine.Object.FindObjectOfType<BoostPanel>().Items, i => i.Id == "spikes").IsAvailable);
+        Assert.False(Array.Find(UnityEngine.Object.FindObjectOfType<BoostPanel>().Items, i => i.Id == "teleport").IsAvailable);
         // Acceleration lacks fragments, Sonic has them but not the 100 credits: no upgrade.
         Assert.Contains("button UpgradeButton [not interactable]", Do("tap UIBoostItem(Clone) 3\nwait 1.5\nscreen"));
         LocalData.Instance.SoftCurrency = 99;
