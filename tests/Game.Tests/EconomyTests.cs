@@ -50,6 +50,8 @@ public class EconomyTests
         RunUntil(() => GameThreadManager.Instance.IsGameFsmInited && GameThreadManager.Instance.CurrentState == "MenuScene");
         NetworkClientManager.Instance.AuthorizeOnMasterServer();
         RunUntil(() => !LocalData.Instance.Tutor.justReg);
+        // Who has just been shown the rate and ad prompts: none covers the menu at its start.
+        LocalData.Instance.RatePopupShowTime = LocalData.Instance.AdPopupShowTime = DateTime.MaxValue;
         before?.Invoke();
         SceneManager.Register("Menu", () =>
         {
