@@ -9,8 +9,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// The screens the menu's quest and statistics tabs and its start-up prompts open, on a player
-// logged in to the lobby stand-in (the menu scene itself stays empty here).
+// The menu's quest and statistics tabs and its start-up prompts, on a player logged in to the
+// lobby stand-in (the menu's roots are made here, as the host makes them).
 [Collection("Backend")]
 public class ScreensTests
 {
@@ -53,16 +53,25 @@ public class ScreensTests
         return logged;
     }
 
-    [Fact]
-    public void QuestPanelListsTheDayAndItsCompletePanelClaimsTheDoneQuest()
+    // The menu of a player past the tutorials, with the rate and ad popups due or not.
+    static void OpenMenu(bool rateDue, bool adDue)
     {
         Login();
+        LocalData.Instance.SetTutorial(false, true, true, new int[0], true, true, new int[0]);
+        LocalData.Instance.RatePopupShowTime = rateDue ? default(DateTime) : DateTime.MaxValue;
+        LocalData.Instance.AdPopupShowTime = adDue ? default(DateTime) : DateTime.MaxValue;
+        foreach (var root in new[] { "Boot/AudioManager", "Menu/LeanTouch", "Menu/UIMenuController" })
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + root));
+        RunUntil(() => Device.Run("screen").Contains("[LobbyPanel"));
+    }
+
+    [Fact]
+    public void QuestsTabListsTheDayAndClaimsTheDoneQuest()
+    {
+        OpenMenu(false, false);
         var credits = LocalData.Instance.SoftCurrency;
-        var panel = (QuestPanel)UIManager.Instance.Init("QuestPanel");
-        panel.SetNavigationController(new UIPanelNavigationController());
-        panel.Load();
-        Assert.Equal(3, panel.Items.Length);
-        panel.Show();
+        TapWhenShown("QuestsTab");
+        RunUntil(() => Device.Run("screen").Contains("\"30/30\"\n  \"+50\"\n  \"Eat players\"\n  \"0/3\""));
         TapWhenShown("ApplyButton");
         RunUntil(() => LocalData.Instance.SoftCurrency == credits + 50);
 
@@ -73,46 +82,37 @@ public class ScreensTests
     }
 
     [Fact]
-    public void SummaryStatsPanelShowsLifetimeStatsAndTheTopHundred()
+    public void StatisticsTabShowsLifetimeStatsAndTheTopHundred()
     {
-        Login();
-        var panel = (SummaryStatsPanel)UIManager.Instance.Init("SummaryStatsPanel");
-        panel.Load();
-        panel.Show();
-        NetworkClientManager.Instance.StatsOnMasterServer("WiFi");
-        NetworkClientManager.Instance.TopHundredOnMasterServer();
+        OpenMenu(false, false);
+        TapWhenShown("StatisticsTab");
         RunUntil(() => Device.Run("screen").Contains("\"Meals\"\n  \"0\""));
         TapWhenShown("TopButton");
         RunUntil(() => Device.Run("screen").Contains("\"1\"\n  \"Player\""));
     }
 
     [Fact]
-    public void RatePopupOpensTheStoreAndMovesItsShowTime()
+    public void DueRatePopupOpensTheStoreAndMovesItsShowTime()
     {
-        Login();
-        var popup = UIManager.Instance.Init("RatePopup");
+        OpenMenu(true, true);
         var logged = LoggedWhile(() =>
         {
-            popup.Load("Rate");
-            UIManager.Instance.PopupNavigationController.Push(popup);
             TapWhenShown("MarketButton");
-            RunUntil(() => popup == null);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<RatePopup>() == null);
         });
         Assert.Contains("OpenURL: market://details?id=com.garmerel.balls", logged);
         Assert.True(LocalData.Instance.RatePopupShowTime > DateTime.Now.AddHours(500));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<AdPopup>());
     }
 
     [Fact]
-    public void AdPopupReportsItsViewAndClick()
+    public void DueAdPopupReportsItsViewAndClick()
     {
-        Login();
-        var popup = UIManager.Instance.Init("AdPopup");
         var logged = LoggedWhile(() =>
         {
-            popup.Load(Resources.Load<Sprite>("ad_daily"));
-            UIManager.Instance.PopupNavigationController.Push(popup);
+            OpenMenu(false, true);
             TapWhenShown("BannerButton");
-            RunUntil(() => popup == null);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<AdPopup>() == null);
         });
         Assert.Contains("\"api\":\"ad\"", logged);
         Assert.Contains("\"action\":\"view\"", logged);
