@@ -111,7 +111,6 @@ public static class Lobby
         var had = tutorial["hand"].AsArray().Select(n => (string)n).Append((string)tutorial["upgrade"]).ToList();
         p.abilities.list = [];
         UnlockAbilities(p, 1);
-        p.abilities.list.AddRange(had.Where(h => !p.abilities.list.Exists(a => a.name == h)).Select(h => new UserAbility { name = h }));
         foreach (var a in p.abilities.list.Where(a => had.Contains(a.name)))
         {
             a.fragments = a.name == (string)tutorial["upgrade"] ? (int)RarityLevels(a.name)[0]["fragments"] : 0;
@@ -243,7 +242,8 @@ public static class Lobby
             case "settings.setGesture": p.settings.gesture = (int)r["id"]; return new JsonObject();
             case "settings.setAbilities":
                 var hand = r["hand"].AsArray().Select(n => (string)n ?? "").ToArray();
-                if (hand.Any(h => h != "" && !p.abilities.list.Exists(a => a.name == h))) throw new Refused("unknown ability");
+                var lent = lib["control"]["client"]["tutorial"]["abilities"]["hand"].AsArray().Select(n => (string)n);
+                if (hand.Any(h => h != "" && !p.abilities.list.Exists(a => a.name == h) && !lent.Contains(h))) throw new Refused("unknown ability");
                 p.settings.hand = [.. hand, .. Enumerable.Repeat("", Math.Max(0, 3 - hand.Length))];
                 return new JsonObject();
             case "ability.add":
