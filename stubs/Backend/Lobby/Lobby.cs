@@ -242,7 +242,8 @@ public static class Lobby
             case "settings.setGesture": p.settings.gesture = (int)r["id"]; return new JsonObject();
             case "settings.setAbilities":
                 var hand = r["hand"].AsArray().Select(n => (string)n ?? "").ToArray();
-                if (hand.Any(h => h != "" && !p.abilities.list.Exists(a => a.name == h))) throw new Refused("unknown ability");
+                var lent = lib["control"]["client"]["tutorial"]["abilities"]["hand"].AsArray().Select(n => (string)n);
+                if (hand.Any(h => h != "" && !p.abilities.list.Exists(a => a.name == h) && !lent.Contains(h))) throw new Refused("unknown ability");
                 p.settings.hand = [.. hand, .. Enumerable.Repeat("", Math.Max(0, 3 - hand.Length))];
                 return new JsonObject();
             case "ability.add":
