@@ -100,6 +100,8 @@ public static class Lobby
             return known;
         var p = new Profile { PlatformId = string.IsNullOrEmpty(platformId) ? Guid.NewGuid().ToString("N") : platformId, Pid = ++lastPid };
         p.battleChests.lastDay = Now;
+        // An id the client already holds was given out before this lobby started: no new registration.
+        p.tutorial.justReg = string.IsNullOrEmpty(platformId);
         GiveStartAbilities(p);
         return players[p.PlatformId] = p;
     }
