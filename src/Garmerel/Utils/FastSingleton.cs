@@ -7,7 +7,7 @@ namespace Garmerel.Utils
     /// </summary>
     public class FastSingleton<T> : MonoBehaviour where T : FastSingleton<T>
     {
-        private static T _instance;
+        protected static T _instance;
 
         public static T Instance
         {

@@ -6,24 +6,8 @@ namespace Garmerel.Utils
     /// Manager base: Instance is the component already in the scene, or a new object holding one.
     /// The first instance is kept across scene loads; a later copy destroys its own object.
     /// </summary>
-    public class Singleton<T> : MonoBehaviour where T : Singleton<T>
+    public class Singleton<T> : FastSingleton<T> where T : Singleton<T>
     {
-        private static T _instance;
-
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null)
-                        _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
-                return _instance;
-            }
-        }
-
         /// <summary>
         /// Makes sure the instance exists, whatever the order in which objects wake.
         /// </summary>
