@@ -172,9 +172,6 @@ public class SettingsPopup : Popup {
     private void OnQualityToggle(bool isOn) {
         Debug.Log("Quality : " + isOn);
         LocalData.Instance.HighQuality = isOn;
-
-        FastSingleton<Game.Match.GMatch>.Instance.levelController.bloom.enabled = isOn;
-        FastSingleton<Game.Match.GMatch>.Instance.levelController.bloom.enabled = isOn;
     }
 
     private void OnNoticeToggle(bool isOn) {

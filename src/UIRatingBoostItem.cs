@@ -54,20 +54,20 @@ public class UIRatingBoostItem : MonoBehaviour
         int currentFragments = 0;
         int currentLevel = 1;
         int requiredFragments = 0;
-        // Walks the whole library, but only the last pass decides the result. With no owned
-        // abilities, that is the level 1 cost of the last library entry, not of this ability.
+        // Walks the whole library, and every pass gives the same result: with no owned
+        // abilities, the level 1 cost of this ability's rarity.
         for (int i = 0; i < abilitiesLib.Length; i++)
         {
             if (userAbilities.Count == 0)
             {
-                RarityLibData rarityLevels = RarityLibData.GetById(abilitiesLib[i].rarity, rarityLib);
+                RarityLibData rarityLevels = RarityLibData.GetById(abilitiesInfo.rarity, rarityLib);
                 RarityLevelData levelData = RarityLevelData.GetByLevel(1, rarityLevels.levels);
                 requiredFragments = levelData.fragments;
             }
             else
             {
                 // Stops at the first owned match and uses that level's cost and fragments. If no
-                // owned ability matches, the level 1 cost of the current library entry is kept.
+                // owned ability matches, the level 1 cost of this ability is kept.
                 for (int j = 0; j < userAbilities.Count; j++)
                 {
                     bool isAvailable = abilitiesInfo.name == userAbilities[j].name;
@@ -81,7 +81,7 @@ public class UIRatingBoostItem : MonoBehaviour
                     }
                     else
                     {
-                        RarityLibData rarityLevels = RarityLibData.GetById(abilitiesLib[i].rarity, rarityLib);
+                        RarityLibData rarityLevels = RarityLibData.GetById(abilitiesInfo.rarity, rarityLib);
                         requiredFragments = RarityLevelData.GetByLevel(1, rarityLevels.levels).fragments;
                     }
 

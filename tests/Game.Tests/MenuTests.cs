@@ -27,7 +27,7 @@ public class MenuTests
 
     static void Log(string message, string stack, LogType type)
     {
-        if (message.StartsWith("---->")) Sent.Add(message);
+        if (message.StartsWith("---->") || type == LogType.Exception) Sent.Add(message);
     }
 
     static void Until(Func<bool> done)
@@ -81,9 +81,15 @@ public class MenuTests
         Assert.True(Shown("LobbyPanel"));
         Play("swipe right", "wait 1");
         Assert.True(Shown("BoostPanel"));
+        Play("swipe right", "wait 1");
+        Assert.True(Shown("MarketPanel"));
+        Play("swipe left", "wait 1");
+        Assert.True(Shown("BoostPanel"));
+        Play("swipe left", "wait 1");
+        Assert.True(Shown("LobbyPanel"));
         Play("tap HardCurrencyButton", "wait 1");
         Assert.True(Shown("MarketPanel"));
-        Assert.False(Shown("BoostPanel"));
+        Assert.False(Shown("LobbyPanel"));
     }
 
     [Fact]
@@ -94,8 +100,11 @@ public class MenuTests
         Assert.Contains("\"Bronze\"", screen);
         Assert.Contains("\"Diamond\"", screen);
         Assert.Equal(RemoteMutableData.abilitiesData.response.abilities.Length, screen.Split("button UIRatingBoostItem(Clone)").Length - 1);
-        screen = Play("tap UIRatingBoostItem(Clone)", "wait 1", "screen");
+        // Teleport, not owned: the level 1 fragments of its own rarity (rare, 8).
+        screen = Play("tap UIRatingBoostItem(Clone) 5", "wait 1", "screen");
         Assert.Contains("[RankItemPanel(Clone)]", screen);
+        Assert.Contains("\"Teleport\"", screen);
+        Assert.Contains("\"0/8\"", screen);
         Assert.Contains("\"Cooldown\"", screen);
         screen = Play("tap RankItemBackButton", "wait 1", "screen");
         Assert.DoesNotContain("RankItemPanel", screen);
@@ -142,6 +151,7 @@ public class MenuTests
         Assert.False(saved.MusicEnable);
         Assert.False(saved.HighQuality);
         Assert.Equal(2, saved.ControlsCode);
+        Assert.All(Sent, s => Assert.StartsWith("---->", s));
         Assert.Contains(Sent, s => s.Contains("settings.setNickname") && s.Contains("Hero2"));
         Assert.Contains(Sent, s => s.Contains("settings.setGesture") && s.Contains("\"id\":2"));
     }

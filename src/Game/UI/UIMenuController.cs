@@ -186,11 +186,11 @@ namespace Game.UI
 				supportBarItem.label.text = RemoteMutableData.localeData.response.locale.mainMenuAbilitiesTab;
 			}
 			
-			// The swipe index must be set before reading CurrentSwipeIndex into the bound, and
-			// before Initialize.
+			// Initialize must run first: before it the tab bar has no swipe items, so the swipe
+			// index can't be set, and the bound is read from that index.
+			_menuTabBar.Initialize();
 			_menuTabBar.SetCurrentSwipeIndex(_menuTabBar.GetItem(4).SwipeOrder, false, false);
 			_swipeBoundIndex = _menuTabBar.CurrentSwipeIndex;
-			_menuTabBar.Initialize();
 			
 			AudioManager.Instance.sfxBoostSource.Stop();
 			
