@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Game.Managers;
 using Game.Network.RuntimeData;
@@ -84,6 +85,7 @@ public class QuestCompletePanel : global::Game.UI.Panel
 		{
 			NetworkClientManager.Instance.ReportDailyQuestComplete();
 		}
+		LocalData.Instance.DailyQuests = Array.FindAll(LocalData.Instance.DailyQuests, q => q.data.current < q.data.target);
 
 		Root.NavigationController.Pop(false, false);
 	}

@@ -67,7 +67,7 @@ public class QuestPanel : global::Game.UI.Panel
 	/// <summary>
 	/// The day's quests on one page; with none left, the done label and the countdown to the next
 	/// ones. Completed quests go to the quest complete panel, pushed once this panel is up, whose
-	/// apply claims them, so they leave the local list here.
+	/// apply claims them and takes them off the local list.
 	/// </summary>
 	private void CreateItems(QuestData[] quests)
 	{
@@ -100,7 +100,6 @@ public class QuestPanel : global::Game.UI.Panel
 		if (Array.Exists(quests, q => q.data.current >= q.data.target))
 		{
 			_questCompletePanel.Load(quests);
-			LocalData.Instance.DailyQuests = Array.FindAll(quests, q => q.data.current < q.data.target);
 			OnPushComplete += ShowQuestComplete;
 		}
 	}

@@ -7,6 +7,7 @@ using Game.User;
 using Garmerel.Network;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The menu's quest and statistics tabs and its start-up prompts, on a player logged in to the
@@ -35,7 +36,6 @@ public class ScreensTests
         EngineLoop.Reset();
         Backend.Lobby.Start();
         UnityEngine.Object.DontDestroyOnLoad(new GameObject("EventSystem", typeof(EventSystem)));
-        UnityEngine.Object.DontDestroyOnLoad(new GameObject("Canvas", typeof(Canvas)));
         UnityEngine.Object.DontDestroyOnLoad(new GameObject("NetPool", typeof(NetPool)));
         var managers = new GameObject("GameThreadManager");
         managers.AddComponent<GameThreadManager>().DebugLoad = managers.AddComponent<DebugLogger>();
@@ -54,14 +54,19 @@ public class ScreensTests
     }
 
     // The menu of a player past the tutorials, with the rate and ad popups due or not.
-    static void OpenMenu(bool rateDue, bool adDue)
+    static void OpenMenu(bool rateDue, bool adDue, bool justReg = false)
     {
         Login();
-        LocalData.Instance.SetTutorial(false, true, true, new int[0], true, true, new int[0]);
+        LocalData.Instance.SetTutorial(justReg, true, true, new int[0], true, true, new int[0]);
         LocalData.Instance.RatePopupShowTime = rateDue ? default(DateTime) : DateTime.MaxValue;
         LocalData.Instance.AdPopupShowTime = adDue ? default(DateTime) : DateTime.MaxValue;
-        foreach (var root in new[] { "Boot/AudioManager", "Menu/LeanTouch", "Menu/UIMenuController" })
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + root));
+        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot/AudioManager")));
+        SceneManager.Register("Menu", () =>
+        {
+            foreach (var root in new[] { "Menu/LeanTouch", "Menu/UIMenuController" })
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/" + root));
+        });
+        SceneManager.LoadScene("Menu");
         RunUntil(() => Device.Run("screen").Contains("[LobbyPanel"));
     }
 
@@ -70,6 +75,9 @@ public class ScreensTests
     {
         OpenMenu(false, false);
         var credits = LocalData.Instance.SoftCurrency;
+        // The menu is loaded again, as after a match: the done quest waits for its claim.
+        SceneManager.LoadScene("Menu");
+        RunUntil(() => Device.Run("screen").Contains("[LobbyPanel"));
         TapWhenShown("QuestsTab");
         RunUntil(() => Device.Run("screen").Contains("\"30/30\"\n  \"+50\"\n  \"Eat players\"\n  \"0/3\""));
         TapWhenShown("ApplyButton");
@@ -106,8 +114,11 @@ public class ScreensTests
     }
 
     [Fact]
-    public void DueAdPopupReportsItsViewAndClick()
+    public void DueAdPopupIsNotForANewPlayerAndReportsItsViewAndClick()
     {
+        // The library's adPopupForNewUser is false.
+        OpenMenu(false, true, true);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<AdPopup>());
         var logged = LoggedWhile(() =>
         {
             OpenMenu(false, true);

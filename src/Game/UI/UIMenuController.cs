@@ -583,7 +583,8 @@ namespace Game.UI
 				ratePopup.Load(RemoteMutableData.localeData.response.locale.ratePopupTitle);
 				UIManager.Instance.PopupNavigationController.Push(ratePopup, true);
 			}
-			else if(RemoteMutableData.adData.response.ad.Length > 0 && LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime)
+			else if(RemoteMutableData.adData.response.ad.Length > 0 && LocalData.Instance.AdPopupShowTime <= LocalData.Instance.ServerTime
+				&& (!LocalData.Instance.Tutor.justReg || RemoteMutableData.controlData.response.control.client.adPopupForNewUser))
 			{
 				var adPopup = UIManager.Instance.Init("AdPopup", 0, "Canvas");
 				adPopup.Load(Resources.Load<Sprite>(RemoteMutableData.adData.response.ad[0].file));
