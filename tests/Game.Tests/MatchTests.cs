@@ -79,6 +79,7 @@ public class MatchTests
         Device.Run("wait 1");
         Assert.True(Object.FindObjectOfType<SettingsPopup>() != null && Object.FindObjectOfType<StandbyPopup>() == null);
         LocalData.Instance.Nickname = "Ann";
+        NetworkClientManager.Instance.NicknameOnMasterServer();
         var level = Press();
         EventManager.OnEnemyJoinResponse -= onJoin;
 
@@ -86,6 +87,8 @@ public class MatchTests
         Assert.Equal("GameScene", GameThreadManager.Instance.CurrentState);
         Assert.True(level.LocalPlayer.data.isLocal);
         Assert.Contains("\"" + Mathf.RoundToInt(level.LocalPlayer.data.Mass * 100) + "e\"", Screen());
+        // The game server names the player as the lobby has it.
+        Until(() => Screen().Contains("<color=\"lime\">Ann</color>"), 3);
     }
 
     [Fact]

@@ -74,11 +74,14 @@ public class TutorialTests
     }
 
     [Fact]
-    public void TheLobbyTutorialPointsAtTheAbilityItsUpgradeAndItsUseThenPlayAsksForANickname()
+    public void TheLobbyTutorialPointsAtTheAbilityItsUpgradeAndItsUseThenPlayAsksForANicknameAndJoinsWithIt()
     {
         Open(() =>
         {
-            // Where the tutorial match leaves a new player.
+            // Where the tutorial match leaves a new player, told to the lobby too (the end first, so
+            // that no reply in between has the menu start that match).
+            NetworkClientManager.Instance.ReportTutorialComplete("game");
+            foreach (var step in new[] { 6, 7, 8 }) NetworkClientManager.Instance.ReportLobbyTutorialStep("game", step);
             LocalData.Instance.SetTutorial(true, true, true, new[] { 6, 7, 8 }, false, false, new int[0]);
             TutorialManager.Instance.CurrenGameTask = EGameTutorialTask.Completed;
             TutorialManager.Instance.CurrentLobbyTask = ELobbyTutorialTask.ClickAbilitiesButton;
@@ -100,6 +103,10 @@ public class TutorialTests
 
         Play("tap MainTab", "wait 1", "tap PlayButton", "wait 1");
         Assert.Contains("[NickNamePanel]", Screen());
+
+        // Past both tutorials the player is no longer just registered: the chosen name is kept.
+        Play("type NicknameInput Chosen", "tap OkButton", "wait 1", "tap PlayButton");
+        Until(() => { lock (Sent) return Sent.Exists(m => m.Contains("\"api\":\"join\"") && m.Contains("\"nickname\":\"Chosen\"")); });
     }
 
     [Fact]

@@ -92,7 +92,8 @@ public static class Arena
                 return;
 
             var pid = request.TryGetProperty("pid", out var p) ? p.GetInt32() : 0;
-            var nickname = request.TryGetProperty("nickname", out var n) ? n.GetString() : null;
+            // The connect carries the lobby's pid; the name is the one the lobby holds for it.
+            var nickname = Lobby.Nickname(pid);
             var uniqueId = request.TryGetProperty("uniqueId", out var u) ? u.GetInt32() : 0;
             var reply = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new
             {

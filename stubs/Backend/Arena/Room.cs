@@ -7,8 +7,9 @@ namespace Backend;
 
 class Room
 {
+    static readonly System.Text.Json.Nodes.JsonNode Lib = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "lib.json")));
     /// <summary>The library's roomLifetime; ARENA_LIFETIME (seconds) shortens it for trying a match's end.</summary>
-    readonly float LifetimeSeconds = float.TryParse(Environment.GetEnvironmentVariable("ARENA_LIFETIME"), out var s) ? s : 120f;
+    readonly float LifetimeSeconds = float.TryParse(Environment.GetEnvironmentVariable("ARENA_LIFETIME"), out var s) ? s : (float)Lib["control"]["client"]["roomLifetime"];
     const int TickMs = 100;
     const int TicksPerSync = 10;
     const float Speed = 4f;
@@ -22,7 +23,7 @@ class Room
     const float BotJoinSeconds = 5f;
     /// <summary>Each ability's action and cooldown seconds at level 1 (library), by code.</summary>
     static readonly Dictionary<byte, (float action, float cooldown)> AbilityTimes =
-        System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "lib.json")))["abilities"].AsArray()
+        Lib["abilities"].AsArray()
             .ToDictionary(a => (byte)(int)a["code"], a => ((float)a["action"]["duration"]["value"], (float)a["cooldown"]["duration"]["value"]));
     const float ResurrectSeconds = 3f;
     /// <summary>Stage n+1 (an index into the library's stages[0].list; 0 is the client's welcome) at this many seconds left.</summary>

@@ -94,6 +94,13 @@ public static class Lobby
             ["apiUrl"] = Host, ["staticUrl"] = CanvasUrl, ["project"] = "balls", ["pid"] = p.Pid } } };
     }
 
+    /// <summary>The game server's view of a player: the nickname of the profile with this pid (null if none).</summary>
+    public static string Nickname(int pid)
+    {
+        lock (sync)
+            return players.Values.FirstOrDefault(x => x.Pid == pid)?.settings.nickname;
+    }
+
     static Profile Player(string platformId)
     {
         if (!string.IsNullOrEmpty(platformId) && players.TryGetValue(platformId, out var known))
@@ -229,6 +236,8 @@ public static class Lobby
                 if (stage == "game") { p.tutorial.game.started = true; p.tutorial.game.finished |= api == "tutorial.done"; if (api == "tutorial.step") p.tutorial.game.steps.Add((int)r["step"]); }
                 else if (stage == "lobby") { p.tutorial.lobby.started = true; p.tutorial.lobby.finished |= api == "tutorial.done"; if (api == "tutorial.step") p.tutorial.lobby.steps.Add((int)r["step"]); }
                 else throw new Refused("unknown tutorial stage");
+                // Both tutorials done: the player is no longer just registered.
+                if (p.tutorial.game.finished && p.tutorial.lobby.finished) p.tutorial.justReg = false;
                 return new JsonObject { ["tutorial"] = Node(p.tutorial) };
             case "settings.setNickname":
                 var nickname = ((string)r["nickname"])?.Trim();
