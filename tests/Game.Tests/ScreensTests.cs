@@ -96,7 +96,8 @@ public class ScreensTests
         TapWhenShown("StatisticsTab");
         RunUntil(() => Device.Run("screen").Contains("\"Meals\"\n  \"0\""));
         TapWhenShown("TopButton");
-        RunUntil(() => Device.Run("screen").Contains("\"1\"\n  \"Player\""));
+        // The first row, whoever leads: other tests' players are in the lobby too.
+        RunUntil(() => Device.Run("screen").Contains("\"Top\"\n  \"1\"\n  \""));
     }
 
     [Fact]
