@@ -67,9 +67,10 @@ namespace BspDemo
         BrushSides = 9,
         Vertices = 10,
         MeshIndices = 11,
-        Faces = 12,
-        Lightmaps = 13,
-        LightVols = 14,
-        VisData = 15
+        Effects = 12,
+        Faces = 13,
+        Lightmaps = 14,
+        LightVols = 15,
+        VisData = 16
     }
 }

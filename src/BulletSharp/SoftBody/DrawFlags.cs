@@ -24,9 +24,9 @@ namespace BulletSharp.SoftBody
         /// </summary>
         Std = Links + Faces + Tetras + Anchors + Notes + Joints,
         /// <summary>
-        /// This is 4302-4-8 = 4290. The subtraction is valid only because Std includes both Faces
-        /// and Tetras.
+        /// This is 4302-4 = 4298: Std without Faces, keeping its Tetras. The subtraction is valid
+        /// only because Std includes Faces.
         /// </summary>
-        StdTetra = Std - Faces - Tetras
+        StdTetra = Std - Faces
     }
 }
