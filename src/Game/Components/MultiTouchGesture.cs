@@ -141,8 +141,7 @@ namespace Game.Components
         {
             if (_isDoubleTap)
             {
-                // _targetFinger is only ever cleared in this class, so while it stays null this
-                // branch just hides the marker.
+                // _targetFinger is the finger whose hold latched the two-finger mode.
                 if (_targetFinger != null)
                 {
                     // Direction comes from the finger's drag since it went down: moving right
@@ -175,6 +174,7 @@ namespace Game.Components
             else if (finger.Age > 0.2f)
             {
                 _isDoubleTap = true;
+                _targetFinger = finger;
             }
         }
 
