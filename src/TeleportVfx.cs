@@ -16,7 +16,6 @@ public class TeleportVfx : BuffVfx
     public int teleportPointPoolAmount;
 
     private Player _target;
-    private GameObject _primaryVfxRef;
     private GameObject _teleportPointRef;
 
     public override void PlayOn(Player target)
@@ -40,7 +39,7 @@ public class TeleportVfx : BuffVfx
         ObjectPool.Recycle(_teleportPointRef);
         // A ScriptableObject cannot run coroutines, so the arrival effect is started on the
         // GameThreadManager instead.
-        Singleton<GameThreadManager>.Instance.StartCoroutine(ShowTeleportComplete());
+        Singleton<GameThreadManager>.Instance.StartCoroutine(ShowTeleportComplete(_target));
         isPlayed = true;
     }
 
@@ -51,22 +50,22 @@ public class TeleportVfx : BuffVfx
         ObjectPool.CreatePool(teleportPointPrefab, teleportPointPoolAmount);
     }
 
-    private IEnumerator ShowTeleportComplete()
+    private IEnumerator ShowTeleportComplete(Player target)
     {
         // With no target set, nothing is shown.
-        if (_target == null)
+        if (target == null)
             yield break;
 
         // The arrival effect appears one second after Stop and is recycled one second after that,
         // two seconds in all.
         yield return new WaitForSeconds(1f);
 
-        _primaryVfxRef = ObjectPool.Spawn(primaryVfxPrefab.gameObject, _target.visualContainer.transform);
-        _primaryVfxRef.transform.localPosition = Vector3.zero;
-        _primaryVfxRef.transform.localScale = Vector3.one;
-        _primaryVfxRef.transform.localRotation = Quaternion.identity;
+        var primaryVfxRef = ObjectPool.Spawn(primaryVfxPrefab.gameObject, target.visualContainer.transform);
+        primaryVfxRef.transform.localPosition = Vector3.zero;
+        primaryVfxRef.transform.localScale = Vector3.one;
+        primaryVfxRef.transform.localRotation = Quaternion.identity;
         yield return new WaitForSeconds(1f);
 
-        ObjectPool.Recycle(_primaryVfxRef);
+        ObjectPool.Recycle(primaryVfxRef);
     }
 }
