@@ -12,7 +12,6 @@ public abstract class Ability : MonoBehaviour
 {
     public static GameObject BaseVfx;
 
-    private GameObject gameObject_vfx;
     private int cast_index;
 
 
@@ -93,7 +92,7 @@ public abstract class Ability : MonoBehaviour
     {
         // The effect is spawned 0.05 s after the request.
         yield return new WaitForSeconds(0.05f);
-        gameObject_vfx = Instantiate(BaseVfx, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject gameObject_vfx = Instantiate(BaseVfx, Vector3.zero, Quaternion.identity) as GameObject;
 
         if (Vfx == EAbilityVfx.Hedgehog)
         {
@@ -172,7 +171,7 @@ public abstract class Ability : MonoBehaviour
     /// </summary>
     public virtual void FixedUpdate()
     {
-        if (ability_mode == 0)
+        if (ability_mode == 0 && metadata.casts.Length > 0)
         {
             if (metadata.casts[cast_index].integrity > 0)
                 metadata.casts[cast_index].integrity -= Time.fixedDeltaTime;
