@@ -25,7 +25,7 @@ namespace Game.Buffs
 
         public void Apply(Player target, EAbilityState abilityState)
         {
-           
+            _dballMaterial = target.ball.GetComponent<MeshRenderer>().material;
         }
 
         public void Unapply()
