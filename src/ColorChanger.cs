@@ -32,14 +32,16 @@ public class ColorChanger : MonoBehaviour
             float transitionRate = 0;
             while (transitionRate < 1)
             {
+                transitionRate += Time.deltaTime / transitionTime;
                 // A property block changes this renderer only and leaves the material asset
                 // untouched.
                 _mRenderer.GetPropertyBlock(_block);
                 _block.SetColor(propertyName, Color.Lerp(_currentColor, targetColor, transitionRate));
                 _mRenderer.SetPropertyBlock(_block);
-                transitionRate += Time.deltaTime / transitionTime;
                 yield return null;
             }
+
+            _currentColor = targetColor;
 
             break;
         }
