@@ -574,7 +574,7 @@ namespace Game.Actors
 
         /// <summary>
         /// A landing effect plays only after a fall greater than 1 unit. For an invisible remote
-        /// player it is suppressed, and _jumpY is then not reset.
+        /// player it is suppressed. Every landing resets _jumpY.
         /// </summary>
         private void OnGroundPropertyChanged(bool flag)
         {
@@ -582,8 +582,6 @@ namespace Game.Actors
             {
                 if (CurrentBuff != EAbilityCode.Invisibility || data.isLocal)
                 {
-                    _jumpY = 0;
-
                     // Spawns at the bottom of the ball, one scale unit below its centre.
                     var position = new Vector3(visualContainer.transform.position.x,
                         visualContainer.transform.position.y - visualContainer.transform.localScale.y,
@@ -602,6 +600,8 @@ namespace Game.Actors
                     }
                 }
             }
+
+            if (flag) _jumpY = 0;
         }
 
         public void OnPoolSpawn()

@@ -141,16 +141,12 @@ namespace Game.Components
             LeanTouch.OnFingerSwipe += _gesture.OnFingerSwipe;
         }
 
-        /// <summary>
-        /// Assigning null clears every handler on these Lean Touch events, including ones added by
-        /// other scripts.
-        /// </summary>
         public void UnsubscribeTouchManager()
         {
-            LeanTouch.OnFingerDown = null;
-            LeanTouch.OnFingerSet = null;
-            LeanTouch.OnFingerUp = null;
-            LeanTouch.OnFingerSwipe = null;
+            LeanTouch.OnFingerDown -= _gesture.OnFingerDown;
+            LeanTouch.OnFingerSet -= _gesture.OnFingerSet;
+            LeanTouch.OnFingerUp -= _gesture.OnFingerUp;
+            LeanTouch.OnFingerSwipe -= _gesture.OnFingerSwipe;
         }
 
 

@@ -10,10 +10,9 @@ namespace Game.Components
 		private void Update()
 		{
 			var f = cam.transform.forward;
-			// Flattening y keeps motion level, and without renormalising, a tilted camera moves
-			// the object more slowly.
+			// Flattening y keeps motion level; renormalising keeps the speed when the camera is tilted.
 			f.y = 0;
-			transform.position += f * speed * Time.deltaTime;
+			transform.position += f.normalized * speed * Time.deltaTime;
 		}
 	}
 }
