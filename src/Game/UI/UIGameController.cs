@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Game.Managers;
+using Game.Network.SerializableData;
 using Game.User;
 using Garmerel.Extension;
 using Garmerel.Utils;
@@ -159,9 +160,8 @@ namespace Game.UI
 
             float reducerDiff = 3f;
 
-            // Takes 3 s off only when the seconds field is above 3; this checks Second, not the
-            // whole time, so 01:02 is left unchanged.
-            if (LocalData.Instance.ArenaLifeTime.Second > reducerDiff)
+            // Takes 3 s off only when more than 3 s are left.
+            if ((LocalData.Instance.ArenaLifeTime - DateTime.MinValue).TotalSeconds > reducerDiff)
             {
                 LocalData.Instance.ArenaLifeTime = LocalData.Instance.ArenaLifeTime.AddSeconds(-reducerDiff);
             }
@@ -183,9 +183,8 @@ namespace Game.UI
 
                 if (LocalData.Instance.ArenaLifeTime > DateTime.MinValue)
                 {
-                    // Counts down only while the seconds field is above zero, so from 01:00 the
-                    // value stays at 01:00.
-                    if (LocalData.Instance.ArenaLifeTime.Second > 0)
+                    // Counts down only while a whole second is left, so the value stops at 00:00.
+                    if ((LocalData.Instance.ArenaLifeTime - DateTime.MinValue).TotalSeconds >= 1)
                     {
                         LocalData.Instance.ArenaLifeTime = LocalData.Instance.ArenaLifeTime.AddSeconds(-1);
                     }
@@ -266,13 +265,15 @@ namespace Game.UI
 
             boostTimeImage.fillAmount = 1f;
             Color32 color;
-            // Stays 0 in every case, so the fill tween below runs for zero seconds.
+            // The library's boost duration; mass has none, so its fill tween runs for zero seconds.
             float reducerTime = 0;
+            BoostDurationsData durations = Network.RuntimeData.RemoteMutableData.controlData.response.control.client.boostDurations;
 
             switch (buffType)
             {
                 case EBuff.Spikes:
                     boostLabel.text = "SPIKES";
+                    reducerTime = durations.rock;
                     boostIcon.sprite = _fireIcon;
                     ColorPF.HexToColor("ff4040", out color);
                     boostLabel.color = color;
@@ -285,18 +286,21 @@ namespace Game.UI
                     break;
                 case EBuff.Magnet:
                     boostLabel.text = "MAGNET";
+                    reducerTime = durations.magnet;
                     boostIcon.sprite = _magnetIcon;
                     ColorPF.HexToColor("ffff00", out color);
                     boostLabel.color = color;
                     break;
                 case EBuff.Shield:
                     boostLabel.text = "SHIELD";
+                    reducerTime = durations.shield;
                     boostIcon.sprite = _shieldIcon;
                     ColorPF.HexToColor("80ff7f", out color);
                     boostLabel.color = color;
                     break;
                 case EBuff.Stealth:
                     boostLabel.text = "STEALTH";
+                    reducerTime = durations.stealth;
                     boostIcon.sprite = _stealthIcon;
                     ColorPF.HexToColor("a7b0b2", out color);
                     boostLabel.color = color;
