@@ -112,8 +112,8 @@ namespace Game.UI
             }
             _sb = new StringBuilder();
             _countdownTimer = ShowCountdownTimer();
-            // Both enumerators are created once and reused, so a restarted coroutine continues the
-            // same iterator instead of starting a new loop.
+            // The daily enumerator is created once and reused, so a restarted coroutine continues
+            // the same iterator; the kill chest one is made anew at each start, as its loop ends.
             _killChestCountDownTimer = ShowKillChestCoolDown();
             StartCountdownTimer(LocalData.Instance.ServerTime);
             _allAbilities = RemoteMutableData.abilitiesData.response.abilities;
@@ -158,6 +158,7 @@ namespace Game.UI
             base.OnUnregister();
             Singleton<GameThreadManager>.Instance.StopCoroutine(_countdownTimer);
             _playerBtn.OnClick -= OnPlayBtnClick;
+            _dailyResetBtn.OnClick -= OnResetDailyTimer;
             _rightPanelUltaAbility.GetComponent<LiteButton>().OnClick -= OnRightPanelButtonClick;
             _rightPanelRightHandAbility.GetComponent<LiteButton>().OnClick -= OnRightPanelButtonClick;
             _rightPanelLeftHandAbility.GetComponent<LiteButton>().OnClick -= OnRightPanelButtonClick;
@@ -440,6 +441,7 @@ namespace Game.UI
                 // stamp, truncated to whole seconds; e.g. a 60 minute cooldown with a drop 45
                 // minutes ago gives 900 seconds.
                 _timeToShowKillChest = TimeSpan.FromSeconds((int)((validValueTimeMs - (Extensions.GetTimestampInMilliseconds() - timeFromLastGetKillChestMs)) / 1000.0));
+                _killChestCountDownTimer = ShowKillChestCoolDown();
                 Singleton<GameThreadManager>.Instance.StartCoroutine(_killChestCountDownTimer);
             }
             catch (Exception)
@@ -523,7 +525,8 @@ namespace Game.UI
                 _timePassed = DateTime.Now - _timeStart;
                 if (_nextDailyTime > DateTime.MinValue)
                 {
-                    _nextDailyTime = _nextDailyTime.AddSeconds(-_timePassed.TotalSeconds);
+                    // A pause longer than the time left stops the countdown at DateTime.MinValue.
+                    _nextDailyTime = _nextDailyTime - DateTime.MinValue > _timePassed ? _nextDailyTime - _timePassed : DateTime.MinValue;
                 }
 
                 // This can go negative; the cooldown loop then ends at its next check, which uses
