@@ -100,8 +100,6 @@ namespace Game.UI
                 {
                     _items[i].SetState(false);
                 }
-                // The swipe flag is cleared on every tab after the click has been handled.
-                _items[i].InvokeBySwipe = false;
                 // Tab 3 blinks while the local data holds a non-empty new-ability value.
                 if (_items[i].Tag == 3)
                 {

@@ -84,6 +84,8 @@ namespace Game.UI
             {
                 OnClick(Tag);
             }
+            // The swipe flag is cleared after the click has been handled.
+            InvokeBySwipe = false;
         }
 
         public void SetState(bool isSelected)
