@@ -35,6 +35,7 @@ namespace Game.UI
 
         private readonly List<Panel> _views = new List<Panel>();
 
+        private static uint _systemIdCounter;
         private uint _systemId;
 
         public uint SystemId
@@ -44,8 +45,8 @@ namespace Game.UI
 
         public UIPanelNavigationController()
         {
-            // Every instance starts with its own zeroed counter, so SystemId is always 1.
-            _systemId++;
+            // Each instance takes the next id of the shared counter.
+            _systemId = ++_systemIdCounter;
         }
 
         public void Push(Panel pushedView, bool show = true)
