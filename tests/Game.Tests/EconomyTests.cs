@@ -4,6 +4,7 @@ using Game.Managers;
 using Game.Network.SerializableData;
 using Game.UI;
 using Game.User;
+using Garmerel.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -130,6 +131,29 @@ public class EconomyTests
         Assert.Contains("\"You got Kill chest\"", Do("wait 1\ntap OpenKillChestButton\nwait 1.5\nscreen"));
         Assert.Contains("\"x70\"", Do("tap DropOkButton\nwait 2\nscreen"));
         Assert.Equal(570, LocalData.Instance.SoftCurrency);
+    }
+
+    [Fact]
+    public void DailyCountdownOutlastedByAPauseAndKillChestCooldownAfterOneRanOut()
+    {
+        // 1 s left of the kill chest's 60 minute cooldown, 5 s of the daily countdown.
+        Menu(() =>
+        {
+            LocalData.Instance.SetKillChestData(Extensions.GetTimestampInMilliseconds() - 3600000 + 1000, 0, 0);
+            LocalData.Instance.DailyQuestStep = 5;
+            LocalData.Instance.StartServerTime = LocalData.Instance.ServerTime.AddSeconds(5 - 24 * 3600);
+        });
+        // The app in the background for longer than the daily countdown has left.
+        var pause = typeof(LobbyPanel).GetMethod("OnApplicationPause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        pause.Invoke(UIMenuController.Instance.LobbyPanel, new object[] { true });
+        Thread.Sleep(4000);
+        pause.Invoke(UIMenuController.Instance.LobbyPanel, new object[] { false });
+        Do("wait 1.5");
+        Assert.Contains("00:00:00", GameObject.Find("NextDaily").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(1, LocalData.Instance.KillChestData.counter);
+
+        LocalData.Instance.SetKillChestData(Extensions.GetTimestampInMilliseconds(), 0, 0);
+        Assert.Contains(">00:59:5", Do("tap MarketTab\nwait 1\ntap MainTab\nwait 1.5\nscreen"));
     }
 
     [Fact]

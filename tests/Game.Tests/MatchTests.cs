@@ -118,6 +118,20 @@ public class MatchTests
     }
 
     [Fact]
+    public void ABoostShowsForItsDurationAndTheHudTimerCountsPastAWholeMinute()
+    {
+        Play("60").uiGameController.ShowBoost(EBuff.Shield);
+        Device.Run("wait 1");
+        Assert.Contains("\"SHIELD\"", Screen());
+        // No sync from a silent server sets the time left again.
+        Backend.Arena.Stop();
+        Device.Run("wait 0.5");
+        LocalData.Instance.ArenaLifeTime = new DateTime().AddMinutes(1);
+        Device.Run("wait 2");
+        Assert.Contains("\"00:5", Screen());
+    }
+
+    [Fact]
     public void AnAbilityUnlocksWithMassIsUsedAndTheServerPlaysItsEffectAndCooldown()
     {
         var ball = Play("40").LocalPlayer;

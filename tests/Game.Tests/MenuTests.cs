@@ -93,6 +93,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void ATabsClickListenersTellASwipeFromATap()
+    {
+        OpenMenu();
+        var bar = UIMenuController.Instance.MenuTabBar;
+        var bySwipe = new List<bool>();
+        IntDelegate seen = tag => bySwipe.Add(bar.GetItem(tag).InvokeBySwipe);
+        bar.GetItem(3).OnClick += seen;
+        bar.SetCurrentSwipeIndex(bar.GetItem(3).SwipeOrder, true, true);
+        Play("wait 1", "tap MainTab", "wait 1", "tap AbilitiesTab");
+        bar.GetItem(3).OnClick -= seen;
+        Assert.Equal(new[] { true, false }, bySwipe);
+    }
+
+    [Fact]
     public void RanksListTheirAbilitiesAndAnAbilityOpensItsDetail()
     {
         OpenMenu();
