@@ -68,7 +68,8 @@ namespace Game.Managers
                 }
             }
 
-            // Clip may be null when the name is not found; the source then plays no clip.
+            // Clip may be null when the name is not found; the source then plays no clip, and
+            // nothing is tracked.
             AudioClip clip = FindClip(audioId, _musicClips);
 
             var newAudioData = new AudioData
@@ -89,7 +90,8 @@ namespace Game.Managers
 
             newAudioData.source.Play();
 
-            _musicPlaying.Add(newAudioData);
+            if (clip != null)
+                _musicPlaying.Add(newAudioData);
         }
 
         public bool StopMusic(string audioId)
@@ -118,14 +120,14 @@ namespace Game.Managers
                 return;
 
             // Entries on the shared sfx source are dropped from tracking because the new sound may
-            // replace their clip.
+            // replace their clip, and so are those whose source is gone or no longer playing.
             if (_sfxPlaying.Count > 0)
             {
                 for (int i = 0; i < _sfxPlaying.Count; i++)
                 {
-                    if (_sfxPlaying[i].source == sfxSource)
+                    if (_sfxPlaying[i].source == sfxSource || _sfxPlaying[i].source == null || !_sfxPlaying[i].source.isPlaying)
                     {
-                        _sfxPlaying.RemoveAt(i);
+                        _sfxPlaying.RemoveAt(i--);
                     }
                 }
             }
@@ -149,7 +151,8 @@ namespace Game.Managers
 
 	        newAudioData.source.Play();
 
-            _sfxPlaying.Add(newAudioData);
+            if (clip != null)
+                _sfxPlaying.Add(newAudioData);
 		}
 
         public bool StopSfx(string audioId)
@@ -163,7 +166,7 @@ namespace Game.Managers
                     if (_sfxPlaying[i].clip.name == audioId)
                     {
                         _sfxPlaying[i].source.Stop();
-                        _sfxPlaying.RemoveAt(i);
+                        _sfxPlaying.RemoveAt(i--);
                         result = true;
                     }
                 }
@@ -189,8 +192,7 @@ namespace Game.Managers
 		}
 
 		/// <summary>
-		/// Matches by clip name, so calling this with a null clip set from a missing name would
-		/// throw.
+		/// Matches by clip name; a missing name is never tracked, so every entry has a clip.
 		/// </summary>
 		private bool IsMusicPlaying(string audioId)
 		{
