@@ -14,7 +14,6 @@ namespace Game.Managers
     {
         [SerializeField]
         private SplashPanel _splashPanel;
-        private Action _onAnimationEnd;
         private bool _isShowing;
 
         private int _currentId;
@@ -22,8 +21,8 @@ namespace Game.Managers
         private List<int> _showRequests = new List<int>();
 
         /// <summary>
-        /// Clears the requests and the showing flag only. The panel stays active and a pending
-        /// _onAnimationEnd is kept.
+        /// Clears the requests and the showing flag only. The panel stays active and pending
+        /// callbacks still run.
         /// </summary>
         public void CleanHistory() {
             _isShowing = false;
@@ -44,33 +43,28 @@ namespace Game.Managers
 
             _showRequests.Add(id);
 
-            // While showing, a later request only updates the description, and its onEnd is never
-            // called.
+            // While showing, a later request only updates the description; its own timer runs its
+            // onEnd and releases its id.
             if (_isShowing)
             {
                 _splashPanel.SetDescription(description);
 
                 Debug.LogWarning("Splash panel already showing, current id : " + _currentId);
+                StartCoroutine(EmulateAnimation(id, 1.5f, onEnd));
                 return;
             }
 
-            // While an earlier callback is still pending, the id is queued but nothing is shown.
-            if (_onAnimationEnd == null)
-            {
-                _currentId = id;
-                _isShowing = true;
+            _currentId = id;
+            _isShowing = true;
 
-                _onAnimationEnd = onEnd;
+            _splashPanel.gameObject.SetActive(true);
 
-                _splashPanel.gameObject.SetActive(true);
+            _splashPanel.SetId(id);
+            _splashPanel.SetDescription(description);
 
-                _splashPanel.SetId(id);
-                _splashPanel.SetDescription(description);
-
-                // After 1.5 seconds the callback runs and this id is released. The panel stays up
-                // if other ids are still held.
-                StartCoroutine(EmulateAnimation(id, 1.5f));
-            }
+            // After 1.5 seconds the callback runs and this id is released. The panel stays up
+            // if other ids are still held.
+            StartCoroutine(EmulateAnimation(id, 1.5f, onEnd));
         }
 
         /// <summary>
@@ -126,14 +120,13 @@ namespace Game.Managers
             }
         }
 
-        IEnumerator EmulateAnimation(int id, float duration)
+        IEnumerator EmulateAnimation(int id, float duration, Action onEnd)
         {
             yield return new WaitForSeconds(duration);
 
-            if (_onAnimationEnd != null)
+            if (onEnd != null)
             {
-                _onAnimationEnd();
-                _onAnimationEnd = null;
+                onEnd();
             }
 
             HideImmediately(id);
