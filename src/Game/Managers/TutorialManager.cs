@@ -386,6 +386,7 @@ namespace Game.Managers
 	  }
 
 	  remainingTasks.Clear();
+	  _tutorialStage = null;
 
 	  if (_currentGameTask != EGameTutorialTask.Completed && GameThreadManager.Instance.CurrentState == "GameScene")
 	  {
