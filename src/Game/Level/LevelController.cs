@@ -342,8 +342,8 @@ namespace Game.Level
                 {
                     var index = 0;
                     // Players are ranked by Scores. If fewer than 10 are present, the slots past
-                    // the count keep whatever player was there before, including players who have
-                    // left.
+                    // the count are emptied, so players who have left are not kept.
+                    Array.Clear(_topPlayers, 0, _topPlayers.Length);
                     foreach (var player in _availablePlayers.OrderByDescending(key => key.Value.data.Scores))
                     {
                         if (index > _topPlayers.Length - 1) break;
@@ -364,8 +364,7 @@ namespace Game.Level
             {
                 yield return _waitTwoSeconds;
                 // Checked every 2 s. After 4 s of silence a ping is sent to provoke traffic. After
-                // 8 s the match is abandoned, but the loop keeps running, so this block can repeat
-                // every 2 s until something stops the coroutine.
+                // 8 s the match is abandoned and the loop ends.
                 var deltaTime = Time.time - _lastReceivedCmdTime;
                 if (deltaTime > 8)
                 {
@@ -379,6 +378,7 @@ namespace Game.Level
                     var body = RemoteMutableData.localeData.response.locale.serverResponseError;
                     alertPopup.Load(title, body);
                     Singleton<UIManager>.Instance.PopupNavigationController.Push(alertPopup, true);
+                    yield break;
                 }
 
                 if (deltaTime > 4)
@@ -407,10 +407,10 @@ namespace Game.Level
 
         public void ExecuteCmd(NetPacket packet, EPacketType packetType)
         {
-            // After LeaveMatch nothing more is applied. Note that in this case the packet returns
-            // without reaching ReleasePacket.
+            // After LeaveMatch nothing more is applied; the packet goes back to the pool.
             if (_isGameEnded)
             {
+                NetPool.Instance.ReleasePacket(packet);
                 return;
             }
             
@@ -607,9 +607,9 @@ namespace Game.Level
         {
             DateTime stop;
             var d = new DateTime();
-            // Both values are measured from DateTime's zero value, so diff is roomLifetime minus
-            // elapsed arena time in seconds. It is under 10 only when the local player joins in
-            // the first moments of the room's lifetime.
+            // Both values are measured from DateTime's zero value, and ArenaLifeTime is the time
+            // left, so diff is the elapsed arena time in seconds. It is under 10 only when the
+            // local player joins in the first moments of the room's lifetime.
             stop = d.AddSeconds(RemoteMutableData.controlData.response.control.client.roomLifetime);
             var localTime = LocalData.Instance.ArenaLifeTime;
             var diff = (stop - localTime).TotalSeconds;
