@@ -219,8 +219,8 @@ namespace Game.Managers
             // example, "1.2.3" with code 45 gives "12345". buildVersion is parsed but never sent.
             versionName = (DeviceInfo.BundleVersion + DeviceInfo.VersionCode);
             versionName = versionName.Replace(".", string.Empty);
-            // int.Parse throws if the joined string is not all digits or is too long for an int.
-            var buildVersion = int.Parse(versionName);
+            // A joined string that is not all digits or is too long for an int leaves it at 0.
+            int.TryParse(versionName, out var buildVersion);
             var requestBuilder = new LobbyRequestBuilder();
             requestBuilder.API(EServerApi.Session)
                       .WithPlatformId(SharedPrefs.UniqueId)
@@ -525,6 +525,7 @@ namespace Game.Managers
                 case EServerApi.Canvas:
                     break;
                 case EServerApi.ResetDailyQuest:
+                    result = ResetDailyQuest;
                     break;
             }
             return result;
