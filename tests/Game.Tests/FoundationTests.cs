@@ -112,4 +112,40 @@ public class FoundationTests
         listener.Stop();
         Assert.Equal(expected, LocalData.Instance.ServerTime);
     }
+
+    [Fact]
+    public void AMusicOrSoundNotInTheListStopsNothingLaterAndAStoppedSoundStopsOnEverySource()
+    {
+        EngineLoop.Reset();
+        var audio = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot/AudioManager")).GetComponent<AudioManager>();
+        LocalData.Instance.MusicEnable = LocalData.Instance.SoundEnable = true;
+        audio.PlayMusic("missing");
+        audio.PlaySfx("missing");
+        Assert.False(audio.StopMusic("missing") || audio.StopSfx("missing"));
+        audio.PlayMusic("game_theme_3");
+        Assert.True(audio.mainMusicSource.isPlaying);
+
+        var sources = new[] { audio.gameObject.AddComponent<AudioSource>(), audio.gameObject.AddComponent<AudioSource>() };
+        Array.ForEach(sources, source => audio.PlaySfx("lose", false, source));
+        Assert.True(audio.StopSfx("lose"));
+        Assert.DoesNotContain(sources, source => source.isPlaying);
+    }
+
+    [Fact]
+    public void ATimedSplashRunsItsCallbackAndLetsThePanelGoEvenWhenShownOverAnotherOrAfterOneHiddenEarly()
+    {
+        EngineLoop.Reset();
+        var splash = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Boot/SplashPanelManager")).GetComponent<SplashPanelManager>();
+        var panel = splash.transform.Find("SplashScreenCanvas/SplashPanel").gameObject;
+        var ended = "";
+        splash.Show(1, () => ended += 1);
+        splash.HideImmediately(1);
+        splash.Show(2, () => ended += 2);
+        splash.Show(3, () => ended += 3);
+        Assert.True(panel.activeSelf);
+        for (int i = 0; i < 100; i++)
+            EngineLoop.Step(0.02f);
+        Assert.Equal("123", ended);
+        Assert.False(panel.activeSelf);
+    }
 }
