@@ -142,4 +142,28 @@ public class TutorialTests
         LocalData.Instance.SetTutorial(false, false, false, new int[0], false, false, new int[0]);
         Assert.False(tutorial.IsGameTutorialAvailible() || tutorial.IsLobbyTutorialAvailible());
     }
+
+    [Fact]
+    public void AStartWithNoStageToRunReportsNoEarlierStageComplete()
+    {
+        EngineLoop.Reset();
+        UnityEngine.SceneManagement.SceneManager.Register("Menu", () => { });
+        GameThreadManager.Instance.enabled = false;
+        GameThreadManager.Instance.DebugLoad = GameThreadManager.Instance.gameObject.AddComponent<Game.Ui.DebugLogger>();
+        GameThreadManager.Instance.SetupGameFsm();
+        GameThreadManager.Instance.ChangeState("MenuScene");
+        RemoteMutableData.tutorialData.response.tutorial = new[] { 1, 2, 3, 4, 6, 7, 8 }
+            .Select(id => new Game.Network.SerializableData.TutorialResponse.TutorialLibData { id = id }).ToArray();
+        var tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
+        tutorial.TutorialAvailable = true;
+        tutorial.CurrenGameTask = EGameTutorialTask.Completed;
+        tutorial.CurrentLobbyTask = ELobbyTutorialTask.ClickAbilitiesButton;
+        tutorial.StartExecute(0);
+        EngineLoop.Step(0.02f);
+        // The match's stage left unfinished: the menu has neither stage to run.
+        tutorial.CurrenGameTask = EGameTutorialTask.TurnLeft;
+        tutorial.StartExecute(0);
+        EngineLoop.Step(0.02f);
+        Assert.False(tutorial.IsTutorialCompleteInSession);
+    }
 }
