@@ -173,6 +173,27 @@ public class MatchTests
     }
 
     [Fact]
+    public void PlayersWhoLeaveTheMatchDropOutOfThePlaceTheResultsShow()
+    {
+        var level = Play("11");
+        var players = (System.Collections.Generic.Dictionary<int, Player>)typeof(LevelController)
+            .GetField("_availablePlayers", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(level);
+        Until(() => players.Count == 6, 8);
+        Device.Run("wait 2");
+        foreach (var bot in players.Values.Where(p => !p.data.isLocal).ToList())
+        {
+            bot.data.Scores = 1000;
+            var packet = Garmerel.Network.NetPool.Instance.CreatePacket();
+            packet.WriteInt8((byte)EServerCommand.Leave);
+            packet.WriteInt8((byte)bot.data.id);
+            packet.Position = 0;
+            level.ExecuteCmd(packet, EPacketType.Tcp);
+        }
+        Until(() => Screen().Contains("button StatsButton"), 15);
+        Assert.Equal("1", Object.FindObjectOfType<BattleEndPopup>().transform.Find("Content/Place/Value").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void TheGameServersSilenceEndsTheMatchWithTheAlert()
     {
         Play("60");
