@@ -103,11 +103,15 @@ namespace Game.Network
 
         /// <summary>
         /// ExecuteApi has to finish before the packet goes back to the pool, because it reads the
-        /// packet's string; an exception there skips the release.
+        /// packet's string; the packet goes back even when it throws.
         /// </summary>
         private void OnReceived(NetPacket packet) {
-            ExecuteApi(packet);
-            NetPool.Instance.ReleasePacket(packet);
+            try {
+                ExecuteApi(packet);
+            }
+            finally {
+                NetPool.Instance.ReleasePacket(packet);
+            }
         }
 
         /// <summary>
@@ -163,14 +167,14 @@ namespace Game.Network
 
         /// <summary>
         /// The response is expected as "host/pid", for example "eu1/42" gives host eu1 and pid 42;
-        /// a response with no '/' throws on split[1].
+        /// a join with no response (an error) leaves the host empty and the pid 0.
         /// </summary>
         private void HandleJoinResponse(string json) {
             var result = JsonUtility.FromJson<SerializableData.JoinResponse>(json);
 
-            var split = result.response.Split('/');
+            var split = (result.response ?? string.Empty).Split('/');
             _hostname = split[0];
-            _pid = Convert.ToInt32(split[1]);
+            _pid = split.Length > 1 ? Convert.ToInt32(split[1]) : 0;
 
             // The game server host is built by adding a fixed domain to the first part, on port
             // 80.
@@ -243,15 +247,15 @@ namespace Game.Network
         }
 
         /// <summary>
-        /// Each entry has the form "key:value"; an entry with no ':' throws on arrStr[1], and a
-        /// repeated key throws on Add.
+        /// Each entry has the form "key:value", split at the first ':' only; an entry with no ':'
+        /// throws on arrStr[1], and a repeated key throws on Add.
         /// </summary>
         void CollectLangDictionary() {
             char splitNutrals = ':';
             LocalData.Instance.LanguageDictionary = new System.Collections.Generic.Dictionary<string, string>();
 
             for (int i = 0; i < RemoteMutableData.controlData.response.control.client.languageDictionary.Length; i++) {
-                string[] arrStr = RemoteMutableData.controlData.response.control.client.languageDictionary[i].Split(splitNutrals);
+                string[] arrStr = RemoteMutableData.controlData.response.control.client.languageDictionary[i].Split(new[] { splitNutrals }, 2);
                 LocalData.Instance.LanguageDictionary.Add(arrStr[0], arrStr[1]);
             }
         }
