@@ -215,9 +215,8 @@ namespace Game.Network
 		}
 
 		/// <summary>
-		/// Builds the hand slots in the order left, right, ultra. A slot with no saved ability gets
-		/// an empty string so the later slots keep their positions. When the tutorial supplies the
-		/// ability but its entry is empty, nothing is added and the later slots move down by one.
+		/// Builds the hand slots in the order left, right, ultra. A slot with no saved ability, and
+		/// no tutorial entry for it, gets an empty string so the later slots keep their positions.
 		/// </summary>
 		public LobbyRequestBuilder SetHandAbilities()
 		{
@@ -241,6 +240,8 @@ namespace Game.Network
 						// available.
 						LocalData.Instance.LeftHandAbility = RemoteMutableData.controlData.response.control.client.tutorial.abilities.hand[0];
                     }
+					else
+						abilites.Add(string.Empty);
 				}
 				else
 					abilites.Add(string.Empty);
@@ -260,6 +261,8 @@ namespace Game.Network
 						// Same write-back as the left slot, using the second tutorial entry.
 						LocalData.Instance.RightHandAbility = RemoteMutableData.controlData.response.control.client.tutorial.abilities.hand[1];
                     }
+					else
+						abilites.Add(string.Empty);
 				}
 				else
 					abilites.Add(string.Empty);
