@@ -22,9 +22,8 @@ namespace Game.Network.SerializableData {
 
         public static void FromPacket(NetPacket packet, ref GPPlayer gpPlayer) {
             gpPlayer._header = packet.ReadInt8();
-            // The id takes the low 7 bits of the header; isGround tests the low 5 bits, which
-            // overlap the id, so an id that is a multiple of 32 reads as not grounded.
-            gpPlayer.isGround = (gpPlayer._header & 31) != 0;
+            // The id takes the low 7 bits of the header and isGround its top bit.
+            gpPlayer.isGround = (gpPlayer._header & 128) != 0;
             gpPlayer.id = gpPlayer._header & 127;
             gpPlayer.mass = packet.ReadSingle();
             gpPlayer.radius = packet.ReadSingle();
