@@ -454,7 +454,7 @@ namespace Garmerel.Network
 			return (uint)ReadInt32();
 		}
 
-		public int ReadInt64()
+		public long ReadInt64()
 		{
 			if (Length - Position < 8)
 			{
@@ -468,55 +468,55 @@ namespace Garmerel.Network
 				byte b = data[position];
 				byte[] data2 = Data;
 				Position = (position = Position) + 1;
-				int num = b | (data2[position] << 8);
+				long num = b | ((long)data2[position] << 8);
 				byte[] data3 = Data;
 				Position = (position = Position) + 1;
-				int num2 = num | (data3[position] << 16);
+				long num2 = num | ((long)data3[position] << 16);
 				byte[] data4 = Data;
 				Position = (position = Position) + 1;
-				int num3 = num2 | (data4[position] << 24);
+				long num3 = num2 | ((long)data4[position] << 24);
 				byte[] data5 = Data;
 				Position = (position = Position) + 1;
-				int num4 = num3 | (data5[position] << 0);
+				long num4 = num3 | ((long)data5[position] << 32);
 				byte[] data6 = Data;
 				Position = (position = Position) + 1;
-				int num5 = num4 | (data6[position] << 8);
+				long num5 = num4 | ((long)data6[position] << 40);
 				byte[] data7 = Data;
 				Position = (position = Position) + 1;
-				int num6 = num5 | (data7[position] << 16);
+				long num6 = num5 | ((long)data7[position] << 48);
 				byte[] data8 = Data;
 				Position = (position = Position) + 1;
-				return num6 | (data8[position] << 24);
+				return num6 | ((long)data8[position] << 56);
 			}
 			byte[] data9 = Data;
 			Position = (position = Position) + 1;
-			int num7 = data9[position] << 24;
+			long num7 = (long)data9[position] << 56;
 			byte[] data10 = Data;
 			Position = (position = Position) + 1;
-			int num8 = num7 | (data10[position] << 16);
+			long num8 = num7 | ((long)data10[position] << 48);
 			byte[] data11 = Data;
 			Position = (position = Position) + 1;
-			int num9 = num8 | (data11[position] << 8);
+			long num9 = num8 | ((long)data11[position] << 40);
 			byte[] data12 = Data;
 			Position = (position = Position) + 1;
-			int num10 = num9 | (data12[position] << 0);
+			long num10 = num9 | ((long)data12[position] << 32);
 			byte[] data13 = Data;
 			Position = (position = Position) + 1;
-			int num11 = num10 | (data13[position] << 24);
+			long num11 = num10 | ((long)data13[position] << 24);
 			byte[] data14 = Data;
 			Position = (position = Position) + 1;
-			int num12 = num11 | (data14[position] << 16);
+			long num12 = num11 | ((long)data14[position] << 16);
 			byte[] data15 = Data;
 			Position = (position = Position) + 1;
-			int num13 = num12 | (data15[position] << 8);
+			long num13 = num12 | ((long)data15[position] << 8);
 			byte[] data16 = Data;
 			Position = (position = Position) + 1;
 			return num13 | data16[position];
 		}
 
-		public uint ReadUInt64()
+		public ulong ReadUInt64()
 		{
-			return (uint)ReadInt64();
+			return (ulong)ReadInt64();
 		}
 
 		/// <summary>
@@ -533,8 +533,8 @@ namespace Garmerel.Network
 		}
 
 		/// <summary>
-		/// Unlike the other readers this takes the bytes in host order through BitConverter,
-		/// whatever LittleEndian says.
+		/// Reads the bits in the byte order LittleEndian says, as WriteDouble writes them, and
+		/// reinterprets them as a double.
 		/// </summary>
 		public double ReadDouble()
 		{
@@ -542,9 +542,7 @@ namespace Garmerel.Network
 			{
 				throw new EndOfStreamException();
 			}
-			int position = Position;
-			Position += 8;
-			return BitConverter.ToDouble(Data, position);
+			return BitConverter.Int64BitsToDouble(ReadInt64());
 		}
 
 		public void ReadBytes(byte[] dest, int offset = 0, int count = 0)
@@ -562,9 +560,9 @@ namespace Garmerel.Network
 			{
 				throw new ArgumentOutOfRangeException("count");
 			}
-			// This end-of-data check uses the caller's count, so with count 0 it passes even when
-			// the expanded count would overrun Length.
-			if (Position + count > Length)
+			// With count 0 this end-of-data check uses the expanded count, the rest of dest from
+			// offset.
+			if (Position + (count == 0 ? num - offset : count) > Length)
 			{
 				throw new EndOfStreamException();
 			}
@@ -577,14 +575,13 @@ namespace Garmerel.Network
 		}
 
 		/// <summary>
-		/// A count of 0 means the whole Length, measured from offset 0, while reading still starts
-		/// at Position.
+		/// A count of 0 means everything from Position to Length.
 		/// </summary>
 		public string ReadString(int count = 0)
 		{
 			if (count == 0)
 			{
-				count = Length;
+				count = Length - Position;
 			}
 			if (count == 0)
 			{
