@@ -128,7 +128,7 @@ namespace Garmerel.Network
 				// array, which is still being read by the pending BeginSend.
 				lock (sendBuffer)
 				{
-					sendBuffer = new NetBuffer();
+					sendBuffer = new NetBuffer { LittleEndian = readBuffer.LittleEndian };
 					WriteHeader(packet);
 					sendBuffer.WriteBytes(packet.Data, 0, packet.Length);
 					socket.BeginSend(sendBuffer.Data, 0, sendBuffer.Length, SocketFlags.None, SendCallback, null);
