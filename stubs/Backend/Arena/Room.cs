@@ -364,7 +364,7 @@ class Room
     static void WritePlayer(BinaryWriter w, Ball ball)
     {
         var nickname = System.Text.Encoding.UTF8.GetBytes(ball.Nickname);
-        w.Write((byte)ball.Id);
+        w.Write((byte)(ball.Id | 0x80));
         w.Write(ball.Mass);
         w.Write(ball.Radius);
         w.Write((ushort)nickname.Length);

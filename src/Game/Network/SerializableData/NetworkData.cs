@@ -111,8 +111,8 @@ namespace Game.Network.SerializableData {
         public float Scores;
 
         /// <summary>
-        /// isGround tests bit 8, which a sign-extended sbyte never has, so it is always false; the
-        /// id is the low 7 bits.
+        /// isGround tests bit 8, which the sign-extended sbyte has when the header's top bit is set;
+        /// the id is the low 7 bits.
         /// </summary>
         public static void FromPacket(NetPacket packet, ref GPSync gpSync) {
             gpSync._header = packet.ReadInt8();
@@ -138,8 +138,8 @@ namespace Game.Network.SerializableData {
         private sbyte _header;
 
         /// <summary>
-        /// Per-tick movement as signed one-byte deltas; isGround is always false, for the same
-        /// reason as in GPSync.
+        /// Per-tick movement as signed one-byte deltas; isGround is the header's top bit, read as in
+        /// GPSync.
         /// </summary>
         public static void FromPacket(NetPacket packet, ref GPTick gpTick) {
             gpTick._header = packet.ReadInt8();
@@ -161,7 +161,7 @@ namespace Game.Network.SerializableData {
 
         /// <summary>
         /// Two headers are read before decoding, each giving an id in its low 7 bits; the dead
-        /// flags test bit 8 and so are always false.
+        /// flags test bit 8, set by the sign extension when a header's top bit is set.
         /// </summary>
         public static void FromPacket(NetPacket packet, ref GPCollide gpCollide) {
             gpCollide._player1Header = packet.ReadInt8();
