@@ -1,46 +1,21 @@
 using System;
 using System.Linq;
 using Game.Level;
-using Game.Managers;
 using Game.Match;
 using Game.User;
 using Lean;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 // The match's controls and effects, on the local ball of a match started from the menu's Play.
 [Collection("Backend")]
 public class GameplayTests
 {
-    static void Until(Func<bool> done)
-    {
-        for (var t = 0f; t < 15 && !done(); t += 0.1f)
-            Device.Run("wait 0.1");
-        Assert.True(done());
-    }
-
     static LevelController Play()
     {
-        Environment.SetEnvironmentVariable("ARENA_LIFETIME", "40");
-        EngineLoop.Reset();
-        Backend.Lobby.Start();
-        Backend.Arena.Start();
-        Program.Start();
-        SceneManager.Register("Menu", () => { });
-        Until(() => GameThreadManager.Instance.IsGameFsmInited && GameThreadManager.Instance.CurrentState == "MenuScene" && LocalData.Instance.LeftHandAbility != "");
-        NetworkClientManager.Instance.AuthorizeOnMasterServer();
-        Until(() => !LocalData.Instance.Tutor.justReg);
-        SceneManager.Register("Menu", () => Array.ForEach(new[] { "EventSystem", "LeanTouch", "UIMenuController" },
-            root => Object.Instantiate(Resources.Load<GameObject>("Scenes/Menu/" + root)).name = root));
-        SceneManager.LoadScene("Menu");
-        Device.Run("wait 0.5");
-        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
-        Until(() => GMatch.Instance.levelController != null && GMatch.Instance.levelController.LocalPlayer != null);
+        var level = MatchTests.Play("40");
         Device.Run("wait 1");
-        return GMatch.Instance.levelController;
+        return level;
     }
 
     [Fact]

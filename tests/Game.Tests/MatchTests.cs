@@ -27,7 +27,7 @@ public class MatchTests
     }
 
     /// <summary>A returning player (not just registered, tutorial hands set) in the menu presses Play.</summary>
-    static LevelController Play(string lifetime)
+    internal static LevelController Play(string lifetime)
     {
         Menu(lifetime);
         return Press();
