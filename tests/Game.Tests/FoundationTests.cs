@@ -83,11 +83,9 @@ public class FoundationTests
         Assert.Contains("\"color\":" + 0xFF0033FFu, packet.ReadString());
     }
 
-    [Fact]
-    public void LobbyReplySystemTimeBecomesTheServerTime()
+    /// <summary>A lobby connection receives one frame of the json and runs its Update until done.</summary>
+    internal static LobbyServer ReceiveFromLobby(string body, Func<bool> done)
     {
-        EngineLoop.Reset();
-        new GameObject("NetPool", typeof(NetPool));
         GameThreadManager.Instance.DebugLoad = GameThreadManager.Instance.gameObject.AddComponent<Game.Ui.DebugLogger>();
         GameThreadManager.Instance.SetupGameFsm();
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -95,21 +93,30 @@ public class FoundationTests
         var lobby = new LobbyServer();
         lobby.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
         using var socket = listener.AcceptTcpClient();
-        var json = Encoding.UTF8.GetBytes("{\"requestId\":0,\"uniqueId\":-1,\"system\":{\"time\":1700000000000}}");
+        var json = Encoding.UTF8.GetBytes(body);
         var frame = new byte[6 + json.Length];
         BinaryPrimitives.WriteInt16BigEndian(frame, 0x21D);
         BinaryPrimitives.WriteInt32BigEndian(frame.AsSpan(2), json.Length);
         json.CopyTo(frame, 6);
         socket.GetStream().Write(frame);
 
-        var expected = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).LocalDateTime;
-        for (int i = 0; i < 300 && LocalData.Instance.ServerTime != expected; i++)
+        for (int i = 0; i < 300 && !done(); i++)
         {
             Thread.Sleep(10);
             lobby.Update();
         }
         lobby.Disconnect();
         listener.Stop();
+        return lobby;
+    }
+
+    [Fact]
+    public void LobbyReplySystemTimeBecomesTheServerTime()
+    {
+        EngineLoop.Reset();
+        new GameObject("NetPool", typeof(NetPool));
+        var expected = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).LocalDateTime;
+        ReceiveFromLobby("{\"requestId\":0,\"uniqueId\":-1,\"system\":{\"time\":1700000000000}}", () => LocalData.Instance.ServerTime == expected);
         Assert.Equal(expected, LocalData.Instance.ServerTime);
     }
 

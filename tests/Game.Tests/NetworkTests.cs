@@ -1,9 +1,7 @@
 using System;
-using System.Buffers.Binary;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using Game.Managers;
 using Game.Network;
@@ -122,27 +120,8 @@ public class NetworkTests
         EngineLoop.Reset();
         new GameObject("NetPool", typeof(NetPool));
         new GameObject("Canvas").AddComponent<Canvas>();
-        GameThreadManager.Instance.DebugLoad = GameThreadManager.Instance.gameObject.AddComponent<Game.Ui.DebugLogger>();
-        GameThreadManager.Instance.SetupGameFsm();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var lobby = new LobbyServer();
-        lobby.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-        using var socket = listener.AcceptTcpClient();
-        var json = Encoding.UTF8.GetBytes("{\"event\":\"join\",\"requestId\":0,\"uniqueId\":-1,\"error\":{\"type\":\"request\",\"message\":\"no room\"}}");
-        var frame = new byte[6 + json.Length];
-        BinaryPrimitives.WriteInt16BigEndian(frame, 0x21D);
-        BinaryPrimitives.WriteInt32BigEndian(frame.AsSpan(2), json.Length);
-        json.CopyTo(frame, 6);
-        socket.GetStream().Write(frame);
-
-        for (int i = 0; i < 300 && NetPool.Instance.Size == 0; i++)
-        {
-            Thread.Sleep(10);
-            lobby.Update();
-        }
-        lobby.Disconnect();
-        listener.Stop();
+        var lobby = FoundationTests.ReceiveFromLobby("{\"event\":\"join\",\"requestId\":0,\"uniqueId\":-1,\"error\":{\"type\":\"request\",\"message\":\"no room\"}}",
+            () => NetPool.Instance.Size > 0);
         Assert.Equal(1, NetPool.Instance.Size);
         Assert.Equal("", lobby.Hostname);
     }
