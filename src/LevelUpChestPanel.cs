@@ -68,8 +68,7 @@ public class LevelUpChestPanel : Panel {
 
         MasterResponseData<ChestDropResponse> response = JsonUtility.FromJson<MasterResponseData<ChestDropResponse>>(_responseData);
         ChestDropData[] drop = response.response.drop;
-        // Placeholder parent; it is replaced before any spawn when the counts match one of the
-        // cases below.
+        // Placeholder parent; the cases below replace it before any spawn.
         RectTransform parent = new RectTransform();
         int iconsCount = 0;
         Debug.LogFormat("Show Chest drop {0}", drop.Length);
@@ -90,9 +89,8 @@ public class LevelUpChestPanel : Panel {
                         iconsCount = chestFragmentsResponse.content[j].items.Length + 1;
                         for (int k = 0; k < chestFragmentsResponse.content[j].items.Length; k++)
                         {
-                            // Up to 3 icons go one per row; 4 are split 2+2 and 5 are split 3+2
-                            // across the first two rows. With 6 or more icons, parent keeps its
-                            // last value.
+                            // Up to 3 icons go one per row; 4 are split 2+2, and 5 or more put 3
+                            // in the first row and the rest in the second.
                             if (iconsCount <= 3) {
                                 if (k == 0)
                                     parent = _firstLine;
@@ -106,7 +104,7 @@ public class LevelUpChestPanel : Panel {
                                     parent = _firstLine;
                                 else
                                     parent = _secondLine;
-                            } else if (iconsCount == 5) {
+                            } else {
                                 if (k < 3)
                                     parent = _firstLine;
                                 else
@@ -130,9 +128,9 @@ public class LevelUpChestPanel : Panel {
                         }
                     }
                     else if (drop[i].content[j].name == "credits") {
-                        // iconsCount is 0 here unless fragments came first, so the credits row
-                        // depends on the order of the content.
-                        if (iconsCount == 1) {
+                        // iconsCount is 0 here unless fragments came first; credits alone or
+                        // first take the first row.
+                        if (iconsCount <= 1) {
                             parent = _firstLine;
 
                         }

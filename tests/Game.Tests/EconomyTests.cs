@@ -86,6 +86,19 @@ public class EconomyTests
     }
 
     [Fact]
+    public void ChestLootOfSixIconsOrOfCreditsAloneIsAllShown()
+    {
+        const string Loot = "{\"response\":{\"name\":\"game\",\"drop\":[{\"name\":\"chest\",\"content\":[CONTENT{\"name\":\"credits\",\"amount\":70}]}],\"options\":{\"id\":1}}}";
+        Menu(() => LocalData.Instance.DailyDrop = Loot.Replace("CONTENT", "{\"name\":\"fragments\",\"items\":[{\"name\":\"acceleration\",\"count\":1},"
+            + "{\"name\":\"sonic\",\"count\":2},{\"name\":\"shield\",\"count\":3},{\"name\":\"jump\",\"count\":4},{\"name\":\"jump\",\"count\":5}]},"));
+        var loot = Do("tap DropOkButton\nwait 2\nscreen");
+        Assert.Contains("\"x5\"", loot);
+        Assert.Contains("\"x70\"", loot);
+        Menu(() => LocalData.Instance.DailyDrop = Loot.Replace("CONTENT", ""));
+        Assert.Contains("\"x70\"", Do("tap DropOkButton\nwait 2\nscreen"));
+    }
+
+    [Fact]
     public void DailyCurrencyDropIsReadFromTheDailyDrop()
     {
         Menu(() => LocalData.Instance.DailyDrop = "{\"response\":{\"name\":\"game\",\"drop\":[{\"name\":\"credits\",\"amount\":30}],\"options\":{\"id\":1}}}");
