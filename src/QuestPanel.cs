@@ -202,7 +202,7 @@ public class QuestPanel : global::Game.UI.Panel
 		{
 			_sb.Clear();
 			_sb.Append(_countdownStartText);
-			_sb.AppendFormat(" <color=#08d808ff>{0:hh:mm:ss}</color>", _nextQuestTime);
+			_sb.AppendFormat(" <color=#08d808ff>{0:00}:{1:mm:ss}</color>", (int)(_nextQuestTime - DateTime.MinValue).TotalHours, _nextQuestTime);
 			_countdownLabel.text =   _sb.ToString();
 
 			if (_nextQuestTime > DateTime.MinValue)

@@ -90,6 +90,18 @@ public class ScreensTests
     }
 
     [Fact]
+    public void QuestsAllDoneCountDownTheHoursToTheNextOnes()
+    {
+        OpenMenu(false, false);
+        LocalData.Instance.DailyQuests = new Game.Network.SerializableData.QuestData[0];
+        LocalData.Instance.NextQuestTime = DateTime.Now.AddMinutes(30);
+        SceneManager.LoadScene("Menu");
+        RunUntil(() => Device.Run("screen").Contains("[LobbyPanel"));
+        TapWhenShown("QuestsTab");
+        RunUntil(() => Device.Run("screen").Contains(">00:29:"));
+    }
+
+    [Fact]
     public void StatisticsTabShowsLifetimeStatsAndTheTopHundred()
     {
         OpenMenu(false, false);
