@@ -35,6 +35,7 @@ public class StandbyPopup : Popup {
 
     private Action _confirmAction;
     private IEnumerator _lobbyPingLoop;
+    private IEnumerator _joinToGame;
     private readonly WaitForSeconds _waitThreeSeconds = new WaitForSeconds(3f);
 
     private AbilitiesLibData[] _allAbilities;
@@ -50,8 +51,9 @@ public class StandbyPopup : Popup {
         _lobbyPingLoop = LobbyPingLoop();
 
         // Runs on GameThreadManager rather than this object, so the join still happens if this
-        // popup is deactivated.
-        GameThreadManager.Instance.StartCoroutine(JoinToGame(1f));
+        // popup is deactivated; closing it first stops the join.
+        _joinToGame = JoinToGame(1f);
+        GameThreadManager.Instance.StartCoroutine(_joinToGame);
 
         // When already in a game the count shows as full (pool/pool); otherwise it starts at 1 of
         // the pool.
@@ -68,8 +70,8 @@ public class StandbyPopup : Popup {
 
     public override void OnUnregister() {
         base.OnUnregister();
-        // This stops the enumerator stored in OnRegister on GameThreadManager. The loop JoinToGame
-        // starts is a separate instance running on this popup.
+        // Stops the join if it is still waiting, and the ping loop it started on GameThreadManager.
+        GameThreadManager.Instance.StopCoroutine(_joinToGame);
         GameThreadManager.Instance.StopCoroutine(_lobbyPingLoop);
         EventManager.OnEnemyJoinResponse -= OnEnemyJoinResponse;
         EventManager.OnConnectivityChanged -= OnConnectivityChanged;
@@ -86,7 +88,8 @@ public class StandbyPopup : Popup {
             _confirmAction = (Action) options[2];
         }
 
-        // Load subscribes Close again on every call, so loading twice closes through two handlers.
+        // Removed first, so loading twice keeps one Close handler.
+        _okBtn.OnClick -= Close;
         _okBtn.OnClick += Close;
 
         UiTransition.Initialize();
@@ -123,7 +126,7 @@ public class StandbyPopup : Popup {
         LocalData.Instance.SkinColor = SkinItemList.GetColorById(LocalData.Instance.CurrentSkin);
         NetworkClientManager.Instance.JoinToGameServer();
 
-        StartCoroutine(LobbyPingLoop());
+        GameThreadManager.Instance.StartCoroutine(_lobbyPingLoop);
     }
 
     private IEnumerator LobbyPingLoop() {
@@ -186,9 +189,8 @@ public class StandbyPopup : Popup {
         WaitForSeconds advDuration = new WaitForSeconds(Duration);
         
         while (adviceShowList.Count > 0) {
-            // The int Random.Range excludes its upper bound, so the last remaining entry is never
-            // picked while two or more remain. With one left, Range(0, 0) returns 0.
-            int index = UnityEngine.Random.Range(0, adviceShowList.Count - 1);
+            // The int Random.Range excludes its upper bound, so any remaining entry can be picked.
+            int index = UnityEngine.Random.Range(0, adviceShowList.Count);
             int advIndex = adviceShowList[index];
             adviceShowList.Remove(advIndex);
 

@@ -92,6 +92,17 @@ public class MatchTests
     }
 
     [Fact]
+    public void StandbyCancelledAtOnceJoinsNoMatch()
+    {
+        Menu("30");
+        GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+        Until(() => Object.FindObjectOfType<StandbyPopup>() != null);
+        GameObject.Find("OkButton").GetComponent<Button>().onClick.Invoke();
+        Device.Run("wait 4");
+        Assert.Equal("MenuScene", GameThreadManager.Instance.CurrentState);
+    }
+
+    [Fact]
     public void SteeringMovesTheBallThatWayAndEatingGrowsTheHudMass()
     {
         var level = Play("25");
