@@ -72,10 +72,8 @@ public class MatchStatsTransition : Transition
         // Parks the title 200 above its anchor; Push brings it back down to the stored y.
         _titleRect.anchoredPosition = new Vector2(_targetTitlePos.x, 200f);
 
-        _middleBarItem.ParentTransform.anchoredPosition = new Vector2(_middleBarItem.ParentTransform.anchoredPosition.x, 200f);
-        // The right bar item is parked off to the right by x, but Push only tweens its y back to
-        // the start value, so its x is not restored by this transition.
-        _rightBarItem.ParentTransform.anchoredPosition = new Vector2(2880f, _rightBarItem.ParentTransform.anchoredPosition.y);
+        _middleBarItem.ParentTransform.anchoredPosition = new Vector2(_middleBarItem.StartParentPosition.x, 200f);
+        _rightBarItem.ParentTransform.anchoredPosition = new Vector2(_rightBarItem.StartParentPosition.x, 200f);
 
         // Left column items start at 2200 and right column items at 2880, so the right column has
         // further to travel in the same 0.1 s.
