@@ -34,6 +34,12 @@ public class RoundCompletePopup : Popup
     [SerializeField]
     private Sprite          _otherPlaceIcon;
 
+    public override void OnRegister()
+    {
+        base.OnRegister();
+        UiTransition.Initialize();
+    }
+
     public override void Load(params object[] options)
     {
         base.Load(options);
@@ -46,7 +52,7 @@ public class RoundCompletePopup : Popup
 
         _continueBtn.OnClick += OnContinueBtnClick;
 
-        // Only PreInitPush is called here, not Initialize as in the other popups.
+        // Initialize ran at registration, while everything sat at its laid-out place.
         UiTransition.PreInitPush();
         PushAnimation = UiTransition.Push;
     }

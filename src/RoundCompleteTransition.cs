@@ -22,19 +22,16 @@ public class RoundCompleteTransition : Transition
 
   public override void Initialize()
   {
-  }
-
-  public override void PreInitPush()
-  {
-    // Targets are read from the current layout on every push, so this must run while elements are
-    // still at their resting positions; a second push before they return would capture the hidden
-    // offsets as targets.
+    // Targets are read once from the laid-out positions, so a push after a pop still returns to them.
     _targetBgColor      = _backgroundImg.color;
     _targetTitlePos     = _titleRect.anchoredPosition;
     _targetDescriptionPos = _descriptionRect.anchoredPosition;
     _continueBtnY       = _continueBtnRect.anchoredPosition.y;
     _targetMiddlePanelX = _middlePanel.anchoredPosition.x;
+  }
 
+  public override void PreInitPush()
+  {
     // Hide everything
     Color c = _targetBgColor; c.a = 0f;
     _backgroundImg.color = c;
