@@ -72,6 +72,11 @@ public class RankDropPanel : Panel
             }
         }
 
+        // Items of an earlier load go back to the pool first.
+        for (int i = 0; _items != null && i < _items.Length; i++)
+        {
+            ObjectPool.Recycle(_items[i].gameObject);
+        }
         _items = new UIRatingBoostItem[toBuildList.Count];
 
         for (int i = 0; i < toBuildList.Count; i++)

@@ -58,6 +58,7 @@ public class RankItemPanel : Panel
 
         int currentProgress = (int)options[5];
         int targetProgress = (int)options[6];
+        _lastTargetProgress = targetProgress;
 
         _selectedItem.SetInfo(title, name, description, rarity);
         _selectedItem.SetProgress(currentProgress, targetProgress);
