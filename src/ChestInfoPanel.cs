@@ -85,6 +85,7 @@ public class ChestInfoPanel : Panel {
 		_usualAbilitiesLabel.text = "x0";
 		_rareAbilitiesLabel.text = "x0";
 		_uniqueAbilitiesLabel.text = "x0";
+		_creditsLabel.text = "0";
 
 		_priceIcon.sprite = UIMenuController.Instance.marketItemList.GetCurrencyIcon(_currencyId);
 

@@ -31,8 +31,7 @@ public class LeaderboardPanel : MonoBehaviour {
 		CollapseBtn.OnClick += OnLeaderboardClick;
 
 		_itemList.Clear();
-		// Ten fixed rows are made up front and only their text changes later; a longer input array
-		// would overrun _itemList.
+		// Ten fixed rows are made up front and only their text changes later.
 		for (int i = 0; i < _maxAmount; ++i)
 		{
 			var itemTransform = Instantiate(_itemPrefab);
@@ -48,10 +47,14 @@ public class LeaderboardPanel : MonoBehaviour {
 
 	public void RefreshLeaderboard(Player[] topTenPlayers)
 	{
-		for (int i = 0; i < topTenPlayers.Length; ++i)
+		for (int i = 0; i < _itemList.Count; ++i)
 		{
-			// Null or destroyed players are skipped, so their rows keep their old contents.
-			if (!topTenPlayers[i]) continue;
+			// Rows with no player (past the array, null or destroyed) are cleared.
+			if (i >= topTenPlayers.Length || !topTenPlayers[i])
+			{
+				_itemList[i].SetInfo(i + 1, string.Empty, 0, false);
+				continue;
+			}
 
 			string nickname = topTenPlayers[i].data.nickname;
 			// Score is shown times ten, e.g. 12.34 becomes 123.

@@ -111,7 +111,7 @@ public class MarketPanel : global::Game.UI.Panel
 
 	public override void Show (bool silent = false)
 	{
-		base.Show(false);
+		base.Show(silent);
 
 		MarketSectionLibData[] sectionData = RemoteMutableData.marketSectionData.response.marketSection;
 

@@ -61,7 +61,7 @@ public class RatingPanel : Panel
 
     public override void Show(bool silent = false)
     {
-        base.Show(false);
+        base.Show(silent);
         RankLibData[] rankData = RemoteMutableData.rankData.response.rank;
 
         for (int i = 0; i < _items.Length; i++)

@@ -71,7 +71,7 @@ public class SkinPanel : Panel
 
     public override void Show(bool silent = false)
     {
-        base.Show(false);
+        base.Show(silent);
         List<int> skins = LocalData.Instance.Skins;
         SkinLibData[] skinsData = RemoteMutableData.skinData.response.skin;
 
